@@ -72,7 +72,7 @@ namespace Peak.Converter
             // Set up the known trace formats
             //
             foreach (TraceFormat tracefmt in Enum.GetValues(typeof(TraceFormat)))
-                if (tracefmt != TraceFormat.Undefined)
+                if (tracefmt != TraceFormat.None)
                     this.cbbFormats.Items.Add(tracefmt);
 
             // Formats must already be listed, because LoadPreferences selects TargetFormat by
@@ -176,36 +176,36 @@ namespace Peak.Converter
             // Each case lists the versions reported by that format's info class and preselects its
             // CurrentVersion. Cast<object>().ToArray() is needed because AddRange takes object[].
             // A format without a case leaves the list empty, since it was cleared above.
-            case TraceFormat.PeakTrc:
+            case TraceFormat.TRC:
                 this.cbbVersions.Items.AddRange(TrcInfo.GetSupportedVersions().Cast<object>().ToArray());
                 this.cbbVersions.SelectedItem = TrcInfo.CurrentVersion;
                 break;
 
-            case TraceFormat.PeakBinary:
+            case TraceFormat.BTR:
                 this.cbbVersions.Items.AddRange(BtrInfo.GetSupportedVersions().Cast<object>().ToArray());
                 this.cbbVersions.SelectedItem = BtrInfo.CurrentVersion;
                 break;
 
-            case TraceFormat.PeakLogFile:
+            case TraceFormat.LTRC:
                 this.cbbVersions.Items.AddRange(PLinInfo.GetSupportedVersions().Cast<object>().ToArray());
                 this.cbbVersions.SelectedItem = PLinInfo.CurrentVersion;
                 break;
 
             // Versions are listed, but the format handler forces Auto on for this format, so
             // btnOK_Click stores 0.
-            case TraceFormat.VectorAsc:
+            case TraceFormat.ASC:
                 this.cbbVersions.Items.AddRange(AscInfo.GetSupportedVersions().Cast<object>().ToArray());
                 this.cbbVersions.SelectedItem = AscInfo.CurrentVersion;
                 break;
 
-            case TraceFormat.PeakBinaryLog:
+            case TraceFormat.BTRC:
                 this.cbbVersions.Items.AddRange(BtrcInfo.GetSupportedVersions().Cast<object>().ToArray());
                 this.cbbVersions.SelectedItem = BtrcInfo.CurrentVersion;
                 break;
 
             // The list is filled, yet cbbVersions stays disabled while the separator box is
             // enabled, which happens only for Csv.
-            case TraceFormat.Csv:
+            case TraceFormat.CSV:
                 this.cbbVersions.Items.AddRange(CsvInfo.GetSupportedVersions().Cast<object>().ToArray());
                 this.cbbVersions.SelectedItem = CsvInfo.CurrentVersion;
                 break;
@@ -430,7 +430,7 @@ namespace Peak.Converter
 
                 // Enable if Csv format
                 //
-                this.txtCsvSeparator.Enabled = ((TraceFormat)this.cbbFormats.SelectedItem == TraceFormat.Csv);
+                this.txtCsvSeparator.Enabled = ((TraceFormat)this.cbbFormats.SelectedItem == TraceFormat.CSV);
 
                 // Enable the Version combobox if there is a specific target version
                 //
@@ -439,7 +439,7 @@ namespace Peak.Converter
                 // If the Vector ASC format is selected, 
                 // the version is always chosen automatically
                 //
-                if ((TraceFormat)this.cbbFormats.SelectedItem == TraceFormat.VectorAsc)
+                if ((TraceFormat)this.cbbFormats.SelectedItem == TraceFormat.ASC)
                 {
                     // Set the autoversion checkbox
                     //

@@ -7,8 +7,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
-using Peak.TraceUIConverter;
-using Peak.PELNONO;
 
 namespace Peak.Converter
 {

@@ -1,12 +1,60 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Peak.TraceUIConverter;
-using Peak.PELNONO;
 
 
 namespace Peak.Converter
 {
+    /// <summary>
+    /// Languages available for the user interface
+    /// </summary>
+    public enum WizardLanguage
+    {
+        English,
+        Spanish,
+        German
+    }
+
+    /// <summary>
+    /// Method used to initialize, validate or refresh a UIStep (validate if a UIStep is already accomplished)
+    /// </summary>
+    /// <returns>True if the step is accomplished</returns>
+    public delegate bool CheckStepMethodhandler();
+
+    /// <summary>
+    /// Command-line arguments (short form)
+    /// </summary>
+    public enum ArgumentCmdShort
+    {
+        NN,
+        CS,
+        DT,
+        OE,
+        WS,
+        SS,
+        TD,
+        TF,
+        TN,
+        TV
+    }
+
+    /// <summary>
+    /// Command-line arguments (long form, same order and values as ArgumentCmdShort)
+    /// </summary>
+    public enum ArgumentCmd
+    {
+        None,
+        CsvSeparator,
+        DateTime,
+        OverrideExisting,
+        WindowsShutdown,
+        SelectedSessions,
+        TargetDirectory,
+        TargetFormat,
+        TargetName,
+        TargetVersion
+    }
+
     /// <summary>
     /// Provides a set of predefined colors for Step-Panels activation/deactivation colors
     /// </summary>

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Microsoft.Win32;
 using System.Globalization;
-using Ookii.Dialogs;
 using Peak.Trace;
 using Peak.Trace.PelnoNo;
 
@@ -84,7 +83,7 @@ namespace Peak.Converter
             m_DefaultOverrideExistingFileUI = false;
             m_DefaultShutdownWindowsUI = false;
             m_DefaultCsvSeparatorUI = ";";
-            m_DefaultTargetFormat = TraceFormat.PELNONO_TRC;
+            m_DefaultTargetFormat = TraceFormat.TRC;
             m_DefaultTargetVersion = TrcInfo.CurrentVersion;
             m_DefaultTargetDirectory = String.Empty;
             m_DefaultTargetFileName = String.Empty;

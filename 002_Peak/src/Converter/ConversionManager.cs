@@ -2,7 +2,6 @@ using Peak.Trace.PelnoNoBinary;
 using System;
 using Peak.Trace;
 using Peak.Trace.VectorAsc;
-using Peak.Can.Basic;
 using Peak.Trace.PelnoNo;
 
 namespace Peak.Converter

@@ -5,7 +5,6 @@ using Peak.Trace.PelnoNoBinary;
 using Peak.Trace.VectorAsc;
 using Peak.Trace.Csv;
 using Peak.Trace.PelnoNo;
-using Peak.Can.Basic;
 using System.Threading;
 using System.IO;
 using Peak.Trace.PLin;

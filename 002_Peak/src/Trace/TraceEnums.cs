@@ -29,6 +29,7 @@ namespace Peak.Trace
 		ER = 8,
 		EV = 9,
 		Unknown = 10,
+		BR = 11,
 	}
 
 	public enum MessageType : int

@@ -1,5 +1,4 @@
 using Peak.Trace.Binary.Base;
-using Peak.Trace.Converter;
 using Peak.Trace.Information;
 
 namespace Peak.Trace.Binary

@@ -13,22 +13,6 @@ using System.Runtime.InteropServices;
 
 namespace Peak.Trace.PelnoNoBinary.Base
 {
-    /// <summary>
-    /// Default and Data share the value 0, so a zeroed kind byte reads as Data; Link is the kind
-    /// that ValidLink requires.
-    /// </summary>
-    public enum SessionKind : byte
-    {
-        Default = 0x00,
-        Data = 0x00,
-        Link = 0x0F,
-    }
-
-    public enum SessionCreator : byte
-    {
-        Software = 0x00,
-    }
-
     #region Session Information
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
@@ -828,28 +812,6 @@ namespace Peak.Trace.PelnoNoBinary.Base
     }
     #endregion Sessions Descriptors
 
-    #region Flags
-
-    /// <summary>
-    /// The MsgEntry constructor always sets Standard and ORs the other flags on top.
-    /// </summary>
-    [Flags]
-    public enum MessageFlag : byte
-    {
-        Standard = 0x02,
-        Remote = 0x04,
-        Extended = 0x08,
-        Error = 0x11,
-    }
-
-    [Flags]
-    public enum ErrorFlag : ushort
-    {
-        None = 0x0000,
-    }
-
-    #endregion Flags
-
     #region Data Messages
 
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi, Pack = 1)]
@@ -892,7 +854,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
             // extended remote frame ends up as Standard, Remote and Extended.
             m_Flags |= msg.RTR       ? MessageFlag.Remote : MessageFlag.Standard;
             m_Flags |= msg.Extended  ? MessageFlag.Extended : MessageFlag.Standard;
-            m_Flags |= (msg.Type == PelnoNo.MessageType.Error)  ? MessageFlag.Error : MessageFlag.Standard;
+            m_Flags |= (msg.Type == MessageType.Error)  ? MessageFlag.Error : MessageFlag.Standard;
 
             m_LengthAndInterface = 0;
             m_LengthAndInterface |= (byte)(msg.Length & 0x0F);
