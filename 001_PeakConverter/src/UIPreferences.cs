@@ -190,7 +190,7 @@ namespace Peak.Converter
             var x = this.m_prefRegistry.GetValue("Language");
             if ((x == null) || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("Language", m_DefaultLanguage, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("Language", m_DefaultLanguage.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("StartStep")) == null)
             {
@@ -198,35 +198,35 @@ namespace Peak.Converter
             }
             if ((x = this.m_prefRegistry.GetValue("TopMost")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("TopMost", m_DefaultTopMost, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("TopMost", m_DefaultTopMost.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("ShowSplash")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("ShowSplash", m_DefaultShowSplash, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("ShowSplash", m_DefaultShowSplash.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("ZipResult")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("ZipResult", m_DefaultZipResult, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("ZipResult", m_DefaultZipResult.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("KeepStepSettings")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("KeepStepSettings", m_DefaultKeepStepSettings, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("KeepStepSettings", m_DefaultKeepStepSettings.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("AutocheckForUpdates")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("AutocheckForUpdates", m_DefaultAutocheckForUpdates, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("AutocheckForUpdates", m_DefaultAutocheckForUpdates.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("UseDateTimeAsNameUI")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("UseDateTimeAsNameUI", m_DefaultUseDateTimeAsNameUI, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("UseDateTimeAsNameUI", m_DefaultUseDateTimeAsNameUI.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("OverrideExistingFileUI")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("OverrideExistingFileUI", m_DefaultOverrideExistingFileUI, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("OverrideExistingFileUI", m_DefaultOverrideExistingFileUI.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("ShutdownWindowsUI")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("ShutdownWindowsUI", m_DefaultShutdownWindowsUI, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("ShutdownWindowsUI", m_DefaultShutdownWindowsUI.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("CsvSeparatorUI")) == null || ((string)x == String.Empty))
             {
@@ -234,7 +234,7 @@ namespace Peak.Converter
             }
             if ((x = this.m_prefRegistry.GetValue("TargetFormat")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("TargetFormat", m_DefaultTargetFormat, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("TargetFormat", m_DefaultTargetFormat.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("TargetVersion")) == null || ((string)x == String.Empty))
             {
@@ -262,19 +262,19 @@ namespace Peak.Converter
             }
             if ((x = this.m_prefRegistry.GetValue("UseDateTimeAsNameCMD")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("UseDateTimeAsNameCMD", m_DefaultUseDateTimeAsNameCMD, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("UseDateTimeAsNameCMD", m_DefaultUseDateTimeAsNameCMD.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("OverrideExistingFileCMD")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("OverrideExistingFileCMD", m_DefaultOverrideExistingFileCMD, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("OverrideExistingFileCMD", m_DefaultOverrideExistingFileCMD.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("ShutdownWindowsCMD")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("ShutdownWindowsCMD", m_DefaultShutdownWindowsCMD, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("ShutdownWindowsCMD", m_DefaultShutdownWindowsCMD.ToString(), RegistryValueKind.String);
             }
             if ((x = this.m_prefRegistry.GetValue("EULAAccepted")) == null || ((string)x == String.Empty))
             {
-                this.m_prefRegistry.SetValue("EULAAccepted", m_DefaultEULAAccepted, RegistryValueKind.String);
+                this.m_prefRegistry.SetValue("EULAAccepted", m_DefaultEULAAccepted.ToString(), RegistryValueKind.String);
             }
             this.m_prefRegistry.Close();
         }
@@ -297,7 +297,7 @@ namespace Peak.Converter
             try
             {
                 this.m_prefRegistry = Registry.CurrentUser.CreateSubKey(m_RegKey);
-                this.m_prefRegistry.SetValue(ValueName, value, valueKind);
+                this.m_prefRegistry.SetValue(ValueName, valueKind == RegistryValueKind.String ? value.ToString() : value, valueKind);
             }
             finally
             {

@@ -73,7 +73,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		private void ConvertFromPelnono()
@@ -107,7 +107,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		private void ConvertFromLin()
@@ -141,7 +141,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		public override bool Start(object toConvert = null)

@@ -114,7 +114,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		private void ConvertFromAsc()
@@ -148,7 +148,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		private void ConvertFromPelnono()
@@ -182,7 +182,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		private void ConvertFromLin()
@@ -216,7 +216,7 @@ namespace Peak.Converter
 				this.OnConversionFailed(new ConversionErrorEventArgs(ex.Message));
 			}
 
-			this.m_CurrentWriter.Active = false;
+			this.FinalizeWriters();
 		}
 
 		private void WriteHeader10()

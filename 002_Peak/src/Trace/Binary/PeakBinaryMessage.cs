@@ -129,8 +129,9 @@ namespace Peak.Trace.Binary
             CAN_MessageFlags flags;
 
             // Writes all available message data
-            for (int i = 0; i < msg.Length; i++)
-                m_Data.Add(msg.Data[i]);
+            if (!m_RTR)
+                for (int i = 0; i < msg.Length; i++)
+                    m_Data.Add(msg.Data[i]);
 
             // Do we have to create native records from the message ?
             //

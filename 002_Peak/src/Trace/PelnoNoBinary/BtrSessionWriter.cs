@@ -9,6 +9,7 @@
  */
 using System;
 using System.IO;
+using Peak.Trace.Binary;
 using Peak.Trace.Information;
 using Peak.Trace.PelnoNo;
 using Peak.Trace.PelnoNoBinary.Base;
@@ -295,8 +296,13 @@ namespace Peak.Trace.PelnoNoBinary
                 WriteMessage(msg as PelnonoMessage);
                 return;
             }
+            if (msg is PeakBinaryMessage)
+            {
+                WriteMessage(new PelnonoMessage(msg as PeakBinaryMessage));
+                return;
+            }
 
-            // Anything that is not a PelnonoMessage, null included, ends here.
+            // Anything that is not a PelnonoMessage or PeakBinaryMessage, null included, ends here.
             throw (new InvalidCastException("Object cannot be casted to any supported message trace"));
         }
 
