@@ -479,14 +479,7 @@ namespace Peak.Converter
             m_ConvertStep.Completed = true;
             UpdateButtons();
 
-            try
-            {
-                WindowFlasher.FlashIt(this);
-            }
-            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
-            {
-                // Without Windows' user32 (or its stand-in) the window does not flash
-            }
+            WindowFlasher.FlashIt(this);
             if (m_Data.WindowsShutdown && !m_Canceled)
                 WindowsPower.Shutdown();
         }
