@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Peak.Trace;
 using Peak.Trace.Information;
@@ -24,10 +25,59 @@ namespace Peak.Converter
             if (args.Length == 0)
             {
                 Application.EnableVisualStyles();
-                Application.Run(new MainForm(new UIPreferences()));
+                RunWindow(new UIPreferences());
                 return 0;
             }
             return RunCommandLine(args, Console.Out);
+        }
+
+        /// <summary>
+        /// The windowed start: the splash window when the preferences ask for it, then the main window,
+        /// which searches for a new version once it is shown when the preferences ask for it
+        /// </summary>
+        /// <param name="preferences">The user preferences</param>
+        internal static void RunWindow(UIPreferences preferences)
+        {
+            if (preferences.ShowSplash)
+            {
+                using (SplashForm splash = new SplashForm())
+                {
+                    splash.ShowDialog();
+                }
+            }
+            using (MainForm form = new MainForm(preferences))
+            {
+                if (preferences.AutocheckForUpdates)
+                {
+                    form.Shown += (sender, e) => SearchForNewVersion(form);
+                }
+                Application.Run(form);
+            }
+        }
+
+        /// <summary>
+        /// Tells the user of a version newer than this one, with its download address, or that the
+        /// search failed; tells nothing when no newer version is known
+        /// </summary>
+        /// <param name="owner">The window that owns the message</param>
+        private static void SearchForNewVersion(Form owner)
+        {
+            string message;
+            try
+            {
+                string downloadAddress;
+                Version version = OnlineVersionLookup.GetVersion(out downloadAddress);
+                if (version == null || version <= Assembly.GetExecutingAssembly().GetName().Version)
+                {
+                    return;
+                }
+                message = "Version " + version + " is available. Download it from " + downloadAddress;
+            }
+            catch (Exception ex)
+            {
+                message = "The search for a new version failed: " + ex.Message;
+            }
+            MessageBox.Show(owner, message, owner.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
@@ -139,12 +140,13 @@ namespace Peak.Converter
         #region Download Address
 
         /// <summary>
-        /// Gets the URL where the information on the download of the complete Setup Package is stored
+        /// Gets the URL where the information on the download of the complete Setup Package is stored,
+        /// from the VersionInformationAddress setting of the program's configuration when it is given
         /// </summary>
         public static string VersionInformationAddress
         {
             get;
-        } = "https://updates.example/software/converter/2.0/version.txt";
+        } = ConfigurationManager.AppSettings["VersionInformationAddress"] ?? "https://updates.example/software/converter/2.0/version.txt";
 
         /// <summary>
         /// Reads the version Information from an online source
