@@ -37,21 +37,16 @@ namespace Peak.Tests
         }
 
         /// <summary>
-        /// Shows a MainForm on a new thread, runs the test on it and closes it; fails after 60 s.
+        /// Runs the given window code on a new STA thread and rethrows what it threw; fails after 60 s.
         /// </summary>
-        private static void WithWindow(Action<MainForm> test)
+        internal static void OnWindowThread(Action body)
         {
             Exception error = null;
             Thread thread = new Thread(() =>
             {
                 try
                 {
-                    using (MainForm form = new MainForm(new UIPreferences()))
-                    {
-                        form.Show();
-                        test(form);
-                        form.Close();
-                    }
+                    body();
                 }
                 catch (Exception e)
                 {
@@ -64,6 +59,22 @@ namespace Peak.Tests
             Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "The window test did not end within 60 s");
             if (error != null)
                 ExceptionDispatchInfo.Capture(error).Throw();
+        }
+
+        /// <summary>
+        /// Shows a MainForm on a new thread, runs the test on it and closes it; fails after 60 s.
+        /// </summary>
+        private static void WithWindow(Action<MainForm> test)
+        {
+            OnWindowThread(() =>
+            {
+                using (MainForm form = new MainForm(new UIPreferences()))
+                {
+                    form.Show();
+                    test(form);
+                    form.Close();
+                }
+            });
         }
 
         private static T Find<T>(Form form, string name) where T : Control

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Text;
-using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Peak.Converter;
@@ -82,11 +80,10 @@ namespace Peak.Tests
             bool splash = false;
             bool mainShown = false;
             string text = null;
-            Exception error = null;
 
-            Thread thread = new Thread(() =>
+            try
             {
-                try
+                MainFormTests.OnWindowThread(() =>
                 {
                     int ticksWithMain = 0;
                     System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -111,18 +108,7 @@ namespace Peak.Tests
                     };
                     timer.Start();
                     Program.RunWindow(new UIPreferences { ShowSplash = showSplash, AutocheckForUpdates = true });
-                }
-                catch (Exception e)
-                {
-                    error = e;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.IsBackground = true;
-            try
-            {
-                thread.Start();
-                Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "The windowed start did not end within 60 s");
+                });
             }
             finally
             {
@@ -130,8 +116,6 @@ namespace Peak.Tests
                 preferences.ShowSplash = saved.ShowSplash;
                 preferences.AutocheckForUpdates = saved.AutocheckForUpdates;
             }
-            if (error != null)
-                ExceptionDispatchInfo.Capture(error).Throw();
             splashShown = splash;
             message = text;
             mainShownWithMessage = mainShown;
