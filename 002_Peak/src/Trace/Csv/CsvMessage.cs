@@ -261,7 +261,7 @@ namespace Peak.Trace.Csv
             m_Extended = false;
             m_RTR = false;
             m_OptionalInfo = string.Empty;
-            m_TimeOffset = source.TimeOffset / 1000000.0; // Calulate time in ms;
+            m_TimeOffset = source.TimeOffset / 1000.0; // Calulate time in ms;
             m_Valid = source.Valid;
             m_BusIndex = 1;
             m_Type = MessageType.Rx;

@@ -1,0 +1,34 @@
+using System.IO;
+using System.Linq;
+using Peak.Converter;
+using Peak.Trace.Information;
+using Peak.Trace.PLin;
+using Xunit;
+
+namespace Peak.Tests
+{
+    public class CsvConverterTests
+    {
+        [Fact]
+        public void LtrcToCsvHeaderNamesDirectionAndTimesAreInMilliseconds()
+        {
+            string ltrc = Path.Combine(TestTraces.NewFolder(), "lin.ltrc");
+            File.WriteAllLines(ltrc, new[]
+            {
+                ";$FILEVERSION=1.1",
+                ";$STARTTIME=" + TestTraces.StartTime.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                ";",
+                "1 1500 Pub 12 2 11 22 A5 EH",
+            });
+            string csv = Path.Combine(Path.GetDirectoryName(ltrc), "lin.csv");
+
+            Assert.Null(TestTraces.Run(new CsvConverter(csv), new PLinReader(new PLinInfo(new TraceFileInfo(ltrc)))));
+
+            string[] lines = File.ReadAllLines(csv);
+            string[] header = lines.Single(l => l.StartsWith("Number;")).Split(';');
+            string[] row = lines.Single(l => l.StartsWith("1;")).Split(';');
+            Assert.Equal(new[] { "Number", "Time (ms)", "Bus", "Direction", "Type", "ID (hex)" }, header.Take(6));
+            Assert.Equal(new[] { "1", "1.500", "1", "Tx", "DT", "0012" }, row.Take(6));
+        }
+    }
+}
