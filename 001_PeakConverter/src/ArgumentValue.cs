@@ -41,7 +41,7 @@ namespace Peak.Converter
 
             // Split the argument information in Tokens
             //
-            string[] tokens = argument.Split('=');
+            string[] tokens = argument.Split(new char[] { '=' }, 2);
 
             // Get the values of the argument
             m_Name = tokens[0];
@@ -64,11 +64,11 @@ namespace Peak.Converter
             ArgumentCmdShort shortForm;
 
             // Check the 2 chars representation
-            if ((arg.Length == 2) && Enum.TryParse(arg, true, out shortForm))
+            if ((arg.Length == 2) && Enum.TryParse(arg, true, out shortForm) && Enum.IsDefined(typeof(ArgumentCmdShort), shortForm))
                 return shortForm;
 
             // Check the Multi-Chars representation
-            if ((arg.Length > 2) && Enum.TryParse(arg, true, out longForm))
+            if ((arg.Length > 2) && Enum.TryParse(arg, true, out longForm) && Enum.IsDefined(typeof(ArgumentCmd), longForm))
                 return (ArgumentCmdShort)longForm;
 
             return ArgumentCmdShort.NN;

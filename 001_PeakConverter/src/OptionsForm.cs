@@ -51,8 +51,14 @@ namespace Peak.Converter
             // Creates the designer controls before anything touches them.
             InitializeComponent();
 
-            // No preferences are bound and cbbFormats stays empty here; a later assignment to
-            // Preferences is the only way to bind an instance.
+            // Set up the known trace formats
+            //
+            foreach (TraceFormat tracefmt in Enum.GetValues(typeof(TraceFormat)))
+                if (tracefmt != TraceFormat.None)
+                    this.cbbFormats.Items.Add(tracefmt);
+
+            // No preferences are bound here; a later assignment to Preferences is the only way to
+            // bind an instance.
             m_Preferences = null;
         }
 
@@ -64,17 +70,8 @@ namespace Peak.Converter
         /// </summary>
         /// <param name="preferences">The preferences to load</param>
         public OptionsForm(UIPreferences preferences)
+            : this()
         {
-            // Must come first, because the format list and LoadPreferences both write to the
-            // designer-created controls.
-            InitializeComponent();
-
-            // Set up the known trace formats
-            //
-            foreach (TraceFormat tracefmt in Enum.GetValues(typeof(TraceFormat)))
-                if (tracefmt != TraceFormat.None)
-                    this.cbbFormats.Items.Add(tracefmt);
-
             // Formats must already be listed, because LoadPreferences selects TargetFormat by
             // item. That selection raises cbbFormats_SelectedIndexChanged, which fills cbbVersions
             // before LoadPreferences picks a stored version.

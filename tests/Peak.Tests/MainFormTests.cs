@@ -239,5 +239,24 @@ namespace Peak.Tests
                 Assert.Equal(!topMost, form.TopMost);
             });
         }
+
+        [Fact]
+        public void OptionsBuiltWithoutPreferencesTakeThemThroughThePropertyAndKeepTheFormatOnOk()
+        {
+            UIPreferences preferences = new UIPreferences();
+            TraceFormat format = preferences.TargetFormat;
+
+            OnWindowThread(() =>
+            {
+                using (OptionsForm options = new OptionsForm())
+                {
+                    options.Preferences = preferences;
+                    options.Show();
+                    Click(options, "btnOK");
+                }
+            });
+
+            Assert.Equal(format, new UIPreferences().TargetFormat);
+        }
     }
 }

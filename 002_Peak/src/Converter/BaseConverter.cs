@@ -119,7 +119,14 @@ namespace Peak.Converter
 			{
 				this.Cancel();
 			}
-			FinalizeWriters();
+			// A writer's file stream may have been finalized first and has then closed the file itself.
+			try
+			{
+				FinalizeWriters();
+			}
+			catch (ObjectDisposedException)
+			{
+			}
 		}
         #endregion
 
@@ -217,11 +224,10 @@ namespace Peak.Converter
 		{
 			if (m_UseDateTimeInFileName)
 			{
-				m_TargetPath = String.Format("{0}\\{1:yyyyMMddHHmmss}_{2}{3}",
-					Path.GetDirectoryName(m_TargetPath),
+				m_TargetPath = Path.Combine(Path.GetDirectoryName(m_TargetPath), String.Format("{0:yyyyMMddHHmmss}_{1}{2}",
 					new DateTime(1899, 12, 30).AddDays(this.StartTime),
 					Path.GetFileNameWithoutExtension(m_TargetPath),
-					Path.GetExtension(m_TargetPath));
+					Path.GetExtension(m_TargetPath)));
 			}
         }
 		/// <summary>
@@ -404,7 +410,10 @@ namespace Peak.Converter
 		/// the percent of convertion done</param>
 		protected virtual void OnConversionProgress(ConversionProgressionEventArgs e)
         {
-            m_ConversionProgress(this, e);
+            if (m_ConversionProgress != null)
+            {
+                m_ConversionProgress(this, e);
+            }
         }
         #endregion
         #region - Events

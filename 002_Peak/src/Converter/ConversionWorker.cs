@@ -96,11 +96,10 @@ namespace Peak.Converter
 			this.TargetedVersion = targetVersion;
 			if (targetPath != "")
 			{
-				this.DestinationPath = String.Format("{0}\\{1}_S{2}{3}",
-					Path.GetDirectoryName(targetPath),
+				this.DestinationPath = Path.Combine(Path.GetDirectoryName(targetPath), String.Format("{0}_S{1}{2}",
 					Path.GetFileNameWithoutExtension(targetPath),
 					source == null ? 0 : source.Index,
-					Path.GetExtension(targetPath));
+					Path.GetExtension(targetPath)));
 			}
 			this.OverrideExisting = overrideExisting;
 			this.UseDateTimeInFileName = useStartDateTimeInFileName;
@@ -189,11 +188,10 @@ namespace Peak.Converter
 			this.TargetedVersion = targetVersion;
 			if (targetPath != "")
 			{
-				this.DestinationPath = String.Format("{0}\\{1}_S{2}{3}",
-					Path.GetDirectoryName(targetPath),
+				this.DestinationPath = Path.Combine(Path.GetDirectoryName(targetPath), String.Format("{0}_S{1}{2}",
 					Path.GetFileNameWithoutExtension(targetPath),
 					source == null ? 0 : source.Index,
-					Path.GetExtension(targetPath));
+					Path.GetExtension(targetPath)));
 			}
 			this.OverrideExisting = overrideExisting;
 			this.UseDateTimeInFileName = useStartDateTimeInFileName;
@@ -440,10 +438,9 @@ namespace Peak.Converter
 				{
 					base.m_CurrentWriter = (ITraceWriter)base.m_CurrentWriter.CreateNew();
 					m_CurrentWriter.OwnerBus = busNumber;
-					m_CurrentWriter.TargetPath = String.Format("{0}\\{1}_BUS{2}{3}",
-						Path.GetDirectoryName(base.m_TargetPath),
+					m_CurrentWriter.TargetPath = Path.Combine(Path.GetDirectoryName(base.m_TargetPath), String.Format("{0}_BUS{1}{2}",
 						Path.GetFileNameWithoutExtension(base.m_TargetPath),
-						busNumber, Path.GetExtension(base.m_TargetPath));
+						busNumber, Path.GetExtension(base.m_TargetPath)));
 					m_Writers.Add(m_CurrentWriter);
 					m_CurrentWriter.Active = true;
 					base.m_CreatedFileNames.Add(Path.GetFileName(m_CurrentWriter.TargetPath));
@@ -452,6 +449,7 @@ namespace Peak.Converter
 				catch
 				{
 					base.m_CurrentWriter = null;
+					throw;
 				}
 			}
 			return m_CurrentWriter != null && m_CurrentWriter.Active;
@@ -531,9 +529,9 @@ namespace Peak.Converter
 		/// </summary>
 		private void ConvertFromBtr()
 		{
+			BtrSessionReader reader = null;
 			try
 			{
-				BtrSessionReader reader;
 				SessionMessage[] messages;
 				BtrSessionEntry entry = m_Reader as BtrSessionEntry;
                 bool dateTimeFileName = (m_TargetFormat == TraceFormat.TRC
@@ -567,6 +565,10 @@ namespace Peak.Converter
                 lock (m_Locker)
                 {
                     m_ElapsedCounter.Stop();
+                }
+                if (reader != null)
+                {
+                    reader.Active = false;
                 }
                 this.FinalizeWriters();
                 OnConversionFailed(new ConversionErrorEventArgs(ex.Message));

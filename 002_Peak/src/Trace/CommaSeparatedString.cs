@@ -115,7 +115,10 @@ namespace Peak.Trace
 
             foreach (Match match in parser.Matches(textToParse))
             {
-                datadict.Add(match.Groups[1].Value, (TValueType)Convert.ChangeType(match.Groups[2].Value, typeof(TValueType)));
+                // The hexadecimal form the rule accepts is read in base 16 for any type but a string.
+                string value = match.Groups[2].Value;
+                object parsed = (typeof(TValueType) != typeof(string) && value.StartsWith("0x", StringComparison.OrdinalIgnoreCase)) ? (object)Convert.ToUInt64(value, 16) : value;
+                datadict.Add(match.Groups[1].Value, (TValueType)Convert.ChangeType(parsed, typeof(TValueType)));
             }
 
             return datadict;

@@ -63,6 +63,8 @@ namespace Peak.Trace.Csv
             // 
             if (m_TraceInfo == null)
                 m_TraceInfo = new TraceFileInfo();
+
+            Initialize();
         }
 
         /// <summary>
@@ -110,8 +112,9 @@ namespace Peak.Trace.Csv
                 {
                     string strLine = objReader.ReadLine();
 
-                    while ((strLine == string.Empty) ||
-                           (strLine.IndexOf("Number;Time (ms);Bus;Type;") == -1))
+                    while ((strLine != null) &&
+                           ((strLine == string.Empty) ||
+                           (strLine.IndexOf("Number;Time (ms);Bus;Direction;Type;") == -1)))
                     {
                         strHeader += strLine;
                         dataStart = objReader.GetCurrentIndex();

@@ -152,7 +152,7 @@ namespace Peak.Trace.Csv
                 if (!m_Valid)                                                                   // Ignore non-valid messages
                     return;
                 m_ID = id;
-                m_Length = byte.Parse(msgParts[5]);                                             // Length of the message
+                m_Length = msgParts[5].Equals("RTR", StringComparison.CurrentCultureIgnoreCase) ? (byte)0 : byte.Parse(msgParts[5]); // Length of the message
                 m_DataBytes = new byte[m_Length];                                               // Data bytes
                 m_RTR = msgParts[5].Equals("RTR", StringComparison.CurrentCultureIgnoreCase);   // Remote Request message trigger
 

@@ -56,7 +56,14 @@ namespace Peak.Trace.Csv
         /// </summary>
         ~CsvWriter()
         {
-            Active = false;
+            // The file stream may have been finalized first and has then closed the file itself.
+            try
+            {
+                Active = false;
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         /// <summary>
@@ -65,7 +72,7 @@ namespace Peak.Trace.Csv
         private void InitializeWriter()
         {
             if (m_TargetPath == string.Empty)
-                throw new ArgumentNullException("Value cannot be null or empty", "TargetPath");
+                throw new ArgumentNullException("TargetPath", "Value cannot be null or empty");
 
             if (File.Exists(m_TargetPath) && (!m_Override))
                 throw new ArgumentException("File already exists", "TargetPath");			
@@ -243,7 +250,8 @@ namespace Peak.Trace.Csv
                 m_Override = this.m_Override,
                 m_TargetPath = this.m_TargetPath,
                 m_TargetVersion = this.m_TargetVersion,
-                m_OwnerBus = this.m_OwnerBus
+                m_OwnerBus = this.m_OwnerBus,
+                m_Separator = this.m_Separator
             };
         }
 
@@ -267,7 +275,7 @@ namespace Peak.Trace.Csv
 
             // Start time
             //
-            m_StrWriter.WriteLine(String.Format("$STARTTIME={0}", info.StartTime));
+            m_StrWriter.WriteLine(String.Format("$STARTTIME={0}", StartTime.Value));
             m_StrWriter.WriteLine("Start time: " + StartTimeString);
             m_StrWriter.WriteLine("");
 

@@ -163,9 +163,9 @@ namespace Peak.Trace.Information
             totalMillisec %= 1000d;
 
             var diff = start.Millisecond - totalMillisec / 1000d;
-            start = start.RemoveMicroseconds((int)totalMillisec);
+            start = start.AddMilliseconds(Math.Round(diff) - start.Millisecond);
 
-            milliseconds = (int)Math.Round(diff);
+            milliseconds = start.Millisecond;
             microseconds = (int)Math.Round(totalMillisec);
 
             return start;

@@ -154,6 +154,13 @@ namespace Peak.Trace.PLin
                 m_Version = GetVersion();
                 m_StartTime = GetStartTime();
             }
+            else
+            {
+                m_Header = string.Empty;
+                m_Version = 0;
+                m_StartTime = 0;
+                m_StartPosition = 0;
+            }
         }
 
         bool LoadFile(string tracePath)

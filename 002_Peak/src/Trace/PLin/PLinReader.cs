@@ -55,10 +55,18 @@ namespace Peak.Trace.PLin
                 }
 
                 line = m_StrReader.ReadLine();
+                if (line == null)
+                {
+                    return false;
+                }
 
                 m_ReadLines++;
                 m_currentPosition = m_StrReader.GetCurrentIndex();
                 return true;
+            }
+            catch (IOException)
+            {
+                throw;
             }
             catch
             {
@@ -189,7 +197,7 @@ namespace Peak.Trace.PLin
         {
             get
             {
-                return m_currentPosition * 100d / m_Info.EndPosition;
+                return (m_currentPosition - m_Info.StartPosition) * 100d / (m_Info.EndPosition - m_Info.StartPosition);
             }
         }
         #endregion

@@ -716,7 +716,7 @@ namespace Peak.Trace.PelnoNo
 		/// <param name="msgIndex">The message index related in the file.</param>
 		private string ConvertToPelnono13String(long msgIndex)
 		{	
-			if (m_Type == MessageType.Unknown)
+			if ((m_Length > 8) || (m_Type == MessageType.Unknown))
 				return String.Empty;
 
 			int length;

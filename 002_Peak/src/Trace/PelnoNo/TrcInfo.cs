@@ -271,7 +271,7 @@ namespace Peak.Trace.PelnoNo
                 using (StreamReader sR = new StreamReader(m_TraceInfo.Path))
                 {
                     string line = sR.ReadLine();
-                    while ((line == string.Empty) || line.StartsWith(";"))
+                    while ((line != null) && ((line == string.Empty) || line.StartsWith(";")))
                     {
                         header += line;
                         dataStart = sR.GetCurrentIndex();
@@ -392,6 +392,15 @@ namespace Peak.Trace.PelnoNo
                 this.m_ConnectionString = this.GetConnectionString();
                 this.m_StartTime = GetStartTime();
                 this.m_Columns = this.GetColumns();
+            }
+            else
+            {
+                this.m_Header = string.Empty;
+                this.m_Version = 0;
+                this.m_ConnectionString = string.Empty;
+                this.m_StartTime = 0;
+                this.m_Columns = TraceColumn.None;
+                this.m_StartPosition = 0;
             }
         }
 

@@ -67,10 +67,16 @@ namespace Peak.Trace.PelnoNo
                     return false;
 
                 line = m_StrReader.ReadLine();
+                if (line == null)
+                    return false;
                 this.m_ReadLines++;
                 m_currentPosition = m_StrReader.GetCurrentIndex();
 
                 return true;
+            }
+            catch (IOException)
+            {
+                throw;
             }
             catch
             {
@@ -238,7 +244,7 @@ namespace Peak.Trace.PelnoNo
         /// </summary>
         public double PercentDone
         {
-            get { return ((double)this.m_currentPosition * 100) / this.m_Info.EndPosition; }
+            get { return ((double)(this.m_currentPosition - this.m_Info.StartPosition) * 100) / (this.m_Info.EndPosition - this.m_Info.StartPosition); }
         }
         #endregion
     }

@@ -308,7 +308,14 @@ namespace Peak.Trace.PelnoNo
         /// </summary>
         ~TrcWriter()
         {
-            this.Active = false;
+            // The file stream may have been finalized first and has then closed the file itself.
+            try
+            {
+                this.Active = false;
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         #endregion
@@ -431,7 +438,7 @@ namespace Peak.Trace.PelnoNo
             // Is missing the target file path ?
             //
             if (m_TargetPath == String.Empty)
-                throw new ArgumentNullException("Value cannot be null or empty", "TargetPath");
+                throw new ArgumentNullException("TargetPath", "Value cannot be null or empty");
 
             // Does the target file exist and override is not set ?
             //            
@@ -747,7 +754,7 @@ namespace Peak.Trace.PelnoNo
 		{
 			PelnonoMessage msgTemp = new PelnonoMessage(msg);
 
-            this.WriteMessage(msgTemp.ToString(TargetVersion, ++m_MsgCounter, m_Columns));
+            this.WriteMessage(msgTemp);
 		}
 
         /// <summary>
@@ -758,7 +765,7 @@ namespace Peak.Trace.PelnoNo
         {
             PelnonoMessage msgTemp = new PelnonoMessage( msg );
 
-            this.WriteMessage( msgTemp.ToString( TargetVersion, ++m_MsgCounter, m_Columns ) );
+            this.WriteMessage( msgTemp );
         }
 
         /// <summary>
@@ -769,7 +776,7 @@ namespace Peak.Trace.PelnoNo
         {
             PelnonoMessage msgTemp = new PelnonoMessage( msg );
 
-            this.WriteMessage( msgTemp.ToString( TargetVersion, ++m_MsgCounter, m_Columns ) );
+            this.WriteMessage( msgTemp );
         }
         #endregion
     }

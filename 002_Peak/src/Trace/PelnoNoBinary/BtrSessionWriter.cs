@@ -89,7 +89,7 @@ namespace Peak.Trace.PelnoNoBinary
         private void InitializeWriter()
         {
             if (m_TargetPath == string.Empty)
-                throw new ArgumentNullException("Value cannot be null or empty", "TargetPath");
+                throw new ArgumentNullException("TargetPath", "Value cannot be null or empty");
 
             // File.Create below truncates an existing file, so an existing file is replaced only
             // when m_Override is set.

@@ -109,7 +109,7 @@ namespace Peak.Trace.VectorAsc
                     while ((line = reader.ReadLine()) != null)
                     {
                         maxLines--;
-                        if (line != string.Empty)
+                        if (line.Trim() != string.Empty)
                         {
                             lstTemp.AddRange(line.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries));
 
@@ -125,6 +125,7 @@ namespace Peak.Trace.VectorAsc
                         }
                     }
                 }
+                return strTemp;
             }
             catch
             {
@@ -142,7 +143,7 @@ namespace Peak.Trace.VectorAsc
             try
             {
                 // Date format: ddd mm dd HH:MM:SS.xxx tt yyyy (according to culture settings)
-                Regex r = new Regex(@"(\w+)\s+(\w+)\s+([0-9]+)\s([0-9\:\sapmAPM]+(?:.\d{3})?)\s(am|pm\s)?([0-9]+)");
+                Regex r = new Regex(@"(\w+)\s+(\w+)\s+([0-9]+)\s([0-9\:\sapmAPM]+(?:.\d{3})?)\s(am\s|pm\s)?([0-9]+)");
                 Match m;
 
                 string[] lines = m_Header.Split(new char[] { '$' }, StringSplitOptions.RemoveEmptyEntries);
@@ -172,8 +173,8 @@ namespace Peak.Trace.VectorAsc
             DateTime dtDate;
             string[] iFormatsDatePatterns = new string[] {
                                                             "ddd MMM d hh:mm:ss.fff tt yyyy",
-                                                            "ddd MMM d hh:mm:ss.fff yyyy",
-                                                            "ddd MMM d hh:mm:ss yyyy",
+                                                            "ddd MMM d HH:mm:ss.fff yyyy",
+                                                            "ddd MMM d HH:mm:ss yyyy",
                                                             "ddd MMM d hh:mm:ss tt yyyy"
                                                          };
 

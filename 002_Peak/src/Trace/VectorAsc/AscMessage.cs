@@ -513,7 +513,7 @@ namespace Peak.Trace.VectorAsc
                                 m_Extended = vTokens[i + 2].IndexOf('x') != -1;
                                 m_Kind = m_Extended ? EventKind.MessageExtended : EventKind.Message;
                                 vTokens[i + 2] = vTokens[i + 2].Replace("x", "").Replace("X", "");
-                                m_ID = uint.TryParse(vTokens[2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out htmp) ? htmp : uint.MaxValue;
+                                m_ID = uint.TryParse(vTokens[i + 2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out htmp) ? htmp : uint.MaxValue;
                                 m_Valid = m_ID != uint.MaxValue;
                                 break;
                             }

@@ -57,9 +57,15 @@ namespace Peak.Trace.VectorAsc
                     return false;
 
                 line = m_StrReader.ReadLine();
+                if (line == null)
+                    return false;
                 m_ReadLines++;
                 m_currentPosition = m_StrReader.GetCurrentIndex();
                 return true;
+            }
+            catch (IOException)
+            {
+                throw;
             }
             catch
             { }
@@ -177,7 +183,7 @@ namespace Peak.Trace.VectorAsc
 
         public long MessagesRead { get { return m_ReadLines - m_CorruptedLines; } }
 
-        public double PercentDone { get { return m_currentPosition * 100.0 / m_Info.EndPosition; } }
+        public double PercentDone { get { return (m_currentPosition - m_Info.StartPosition) * 100.0 / TotalDataBytes; } }
 
         #endregion
     }

@@ -48,7 +48,14 @@ namespace Peak.Trace.VectorAsc
 
         ~AscWriter()
         {
-            Active = false;
+            // The file stream may have been finalized first and has then closed the file itself.
+            try
+            {
+                Active = false;
+            }
+            catch (ObjectDisposedException)
+            {
+            }
         }
 
         #endregion
@@ -61,7 +68,7 @@ namespace Peak.Trace.VectorAsc
         private void InitializeWriter()
         {
             if (m_TargetPath == string.Empty)
-                throw new ArgumentNullException("Value cannot be null or empty", "TargetPath");
+                throw new ArgumentNullException("TargetPath", "Value cannot be null or empty");
 
             if (File.Exists(m_TargetPath) && !m_Override)
                 throw new ArgumentException("File already exists", "TargetPath");

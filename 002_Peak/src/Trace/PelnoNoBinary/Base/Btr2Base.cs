@@ -40,16 +40,20 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate unmanaged memory to represent this structure.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the bytes into the unmanaged memory.
+                Marshal.Copy(rawMessage, 0, buffer, length);
 
-            // Copy the bytes into the unmanaged memory.
-            Marshal.Copy(rawMessage, 0, buffer, length);
-
-            // Now copy the unmanaged memory into the structure.
-            stuff = (SessionInfo)Marshal.PtrToStructure(buffer, stuff.GetType());
-
-            // Free the unmanaged memory. This marshalling technique can lead to
-            // memory leaks if we don't free the memory allocated.
-            Marshal.FreeHGlobal(buffer);
+                // Now copy the unmanaged memory into the structure.
+                stuff = (SessionInfo)Marshal.PtrToStructure(buffer, stuff.GetType());
+            }
+            finally
+            {
+                // Free the unmanaged memory. This marshalling technique can lead to
+                // memory leaks if we don't free the memory allocated.
+                Marshal.FreeHGlobal(buffer);
+            }
             return (stuff);
         }
 
@@ -281,16 +285,20 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate unmanaged memory to represent this structure.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the bytes into the unmanaged memory.
+                Marshal.Copy(rawMessage, 0, buffer, length);
 
-            // Copy the bytes into the unmanaged memory.
-            Marshal.Copy(rawMessage, 0, buffer, length);
-
-            // Now copy the unmanaged memory into the structure.
-            stuff = (SessionDateTime)Marshal.PtrToStructure(buffer, stuff.GetType());
-
-            // Free the unmanaged memory. This marshalling technique can lead to
-            // memory leaks if we don't free the memory allocated.
-            Marshal.FreeHGlobal(buffer);
+                // Now copy the unmanaged memory into the structure.
+                stuff = (SessionDateTime)Marshal.PtrToStructure(buffer, stuff.GetType());
+            }
+            finally
+            {
+                // Free the unmanaged memory. This marshalling technique can lead to
+                // memory leaks if we don't free the memory allocated.
+                Marshal.FreeHGlobal(buffer);
+            }
             return (stuff);
         }
 
@@ -395,7 +403,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return DateOfRun ^ TimeOfRun;
         }
 
         public static bool operator ==(SessionDateTime a, SessionDateTime b)
@@ -512,16 +520,20 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate unmanaged memory to represent this structure.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the bytes into the unmanaged memory.
+                Marshal.Copy(rawMessage, 0, buffer, length);
 
-            // Copy the bytes into the unmanaged memory.
-            Marshal.Copy(rawMessage, 0, buffer, length);
-
-            // Now copy the unmanaged memory into the structure.
-            stuff = (SessionTimestamp)Marshal.PtrToStructure(buffer, stuff.GetType());
-
-            // Free the unmanaged memory. This marshalling technique can lead to
-            // memory leaks if we don't free the memory allocated.
-            Marshal.FreeHGlobal(buffer);
+                // Now copy the unmanaged memory into the structure.
+                stuff = (SessionTimestamp)Marshal.PtrToStructure(buffer, stuff.GetType());
+            }
+            finally
+            {
+                // Free the unmanaged memory. This marshalling technique can lead to
+                // memory leaks if we don't free the memory allocated.
+                Marshal.FreeHGlobal(buffer);
+            }
             return (stuff);
         }
 
@@ -613,16 +625,20 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate unmanaged memory to represent this structure.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the bytes into the unmanaged memory.
+                Marshal.Copy(rawMessage, 0, buffer, length);
 
-            // Copy the bytes into the unmanaged memory.
-            Marshal.Copy(rawMessage, 0, buffer, length);
-
-            // Now copy the unmanaged memory into the structure.
-            stuff = (SessionLocation)Marshal.PtrToStructure(buffer, stuff.GetType());
-
-            // Free the unmanaged memory. This marshalling technique can lead to
-            // memory leaks if we don't free the memory allocated.
-            Marshal.FreeHGlobal(buffer);
+                // Now copy the unmanaged memory into the structure.
+                stuff = (SessionLocation)Marshal.PtrToStructure(buffer, stuff.GetType());
+            }
+            finally
+            {
+                // Free the unmanaged memory. This marshalling technique can lead to
+                // memory leaks if we don't free the memory allocated.
+                Marshal.FreeHGlobal(buffer);
+            }
             return (stuff);
         }
 
@@ -705,16 +721,20 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate unmanaged memory to represent this structure.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the bytes into the unmanaged memory.
+                Marshal.Copy(rawMessage, 0, buffer, length);
 
-            // Copy the bytes into the unmanaged memory.
-            Marshal.Copy(rawMessage, 0, buffer, length);
-
-            // Now copy the unmanaged memory into the structure.
-            stuff = (SessionDescriptor)Marshal.PtrToStructure(buffer, stuff.GetType());
-
-            // Free the unmanaged memory. This marshalling technique can lead to
-            // memory leaks if we don't free the memory allocated.
-            Marshal.FreeHGlobal(buffer);
+                // Now copy the unmanaged memory into the structure.
+                stuff = (SessionDescriptor)Marshal.PtrToStructure(buffer, stuff.GetType());
+            }
+            finally
+            {
+                // Free the unmanaged memory. This marshalling technique can lead to
+                // memory leaks if we don't free the memory allocated.
+                Marshal.FreeHGlobal(buffer);
+            }
             return (stuff);
         }
 
@@ -752,15 +772,19 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate a new chunk of BytesWritten memory.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the struct to unmanaged memory.
+                Marshal.StructureToPtr(this, buffer, false);
 
-            // Copy the struct to unmanaged memory.
-            Marshal.StructureToPtr(this, buffer, false);
-
-            // Copy from the unmanaged memory to a managed Array.
-            Marshal.Copy(buffer, rawStuff, 0, length);
-
-            // Free the allocated bytes
-            Marshal.FreeHGlobal(buffer);
+                // Copy from the unmanaged memory to a managed Array.
+                Marshal.Copy(buffer, rawStuff, 0, length);
+            }
+            finally
+            {
+                // Free the allocated bytes
+                Marshal.FreeHGlobal(buffer);
+            }
 
             // Return the final data
             return (rawStuff);
@@ -885,16 +909,20 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate unmanaged memory to represent this structure.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the bytes into the unmanaged memory.
+                Marshal.Copy(rawMessage, 0, buffer, length);
 
-            // Copy the bytes into the unmanaged memory.
-            Marshal.Copy(rawMessage, 0, buffer, length);
-
-            // Now copy the unmanaged memory into the structure.
-            stuff = (MsgEntry)Marshal.PtrToStructure(buffer, stuff.GetType());
-
-            // Free the unmanaged memory. This marshalling technique can lead to
-            // memory leaks if we don't free the memory allocated.
-            Marshal.FreeHGlobal(buffer);
+                // Now copy the unmanaged memory into the structure.
+                stuff = (MsgEntry)Marshal.PtrToStructure(buffer, stuff.GetType());
+            }
+            finally
+            {
+                // Free the unmanaged memory. This marshalling technique can lead to
+                // memory leaks if we don't free the memory allocated.
+                Marshal.FreeHGlobal(buffer);
+            }
             return (stuff);
         }
 
@@ -925,15 +953,19 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
             // Allocate a new chunk of BytesWritten memory.
             IntPtr buffer = Marshal.AllocHGlobal(length);
+            try
+            {
+                // Copy the struct to unmanaged memory.
+                Marshal.StructureToPtr(this, buffer, false);
 
-            // Copy the struct to unmanaged memory.
-            Marshal.StructureToPtr(this, buffer, false);
-
-            // Copy from the unmanaged memory to a managed Array.
-            Marshal.Copy(buffer, rawStuff, 0, length);
-
-            // Free the allocated bytes
-            Marshal.FreeHGlobal(buffer);
+                // Copy from the unmanaged memory to a managed Array.
+                Marshal.Copy(buffer, rawStuff, 0, length);
+            }
+            finally
+            {
+                // Free the allocated bytes
+                Marshal.FreeHGlobal(buffer);
+            }
 
             // Return the final data
             return (rawStuff);
