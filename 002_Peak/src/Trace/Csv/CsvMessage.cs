@@ -152,9 +152,9 @@ namespace Peak.Trace.Csv
                 if (!m_Valid)                                                                   // Ignore non-valid messages
                     return;
                 m_ID = id;
-                m_Length = msgParts[5].Equals("RTR", StringComparison.CurrentCultureIgnoreCase) ? (byte)0 : byte.Parse(msgParts[5]); // Length of the message
-                m_DataBytes = new byte[m_Length];                                               // Data bytes
                 m_RTR = msgParts[5].Equals("RTR", StringComparison.CurrentCultureIgnoreCase);   // Remote Request message trigger
+                m_Length = m_RTR ? (byte)0 : byte.Parse(msgParts[5]);                           // Length of the message
+                m_DataBytes = new byte[m_Length];                                               // Data bytes
 
                 // Copy the data bytes from the whole message
                 //

@@ -197,7 +197,7 @@ namespace Peak.Trace.PLin
         {
             get
             {
-                return (m_currentPosition - m_Info.StartPosition) * 100d / (m_Info.EndPosition - m_Info.StartPosition);
+                return (m_currentPosition - m_Info.StartPosition) * 100d / TotalDataBytes;
             }
         }
         #endregion

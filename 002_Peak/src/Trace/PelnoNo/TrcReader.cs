@@ -244,7 +244,7 @@ namespace Peak.Trace.PelnoNo
         /// </summary>
         public double PercentDone
         {
-            get { return ((double)(this.m_currentPosition - this.m_Info.StartPosition) * 100) / (this.m_Info.EndPosition - this.m_Info.StartPosition); }
+            get { return ((double)(this.m_currentPosition - this.m_Info.StartPosition) * 100) / this.TotalDataBytes; }
         }
         #endregion
     }
