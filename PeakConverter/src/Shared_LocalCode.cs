@@ -62,7 +62,7 @@ namespace Peak.Converter
                 case SessionInformation.Kind:
                     return (useTitle ? "Kind: " : "") + ((m_Session.IsCircular) ? "Circular" : "Linear");
                 case SessionInformation.SectorsCount:
-                    return (useTitle ? "Sectors: " : "") + (m_Session.SectorsCount.ToString()).ToString();
+                    return (useTitle ? "Sectors: " : "") + m_Session.SectorsCount.ToString();
                 case SessionInformation.FirstSector:
                     return (useTitle ? "First Sector: " : "") + m_Session.Description.StartLocation.Sector.ToString();
                 case SessionInformation.LastSector:

@@ -144,7 +144,7 @@ namespace Peak.Converter
         /// <param name="refresher">(optional) Method to refresh the controls of a UIStep</param>
         /// <param name="InactiveColor">(optional) Color of the checkpoint while inactive</param>
         /// <param name="activeColor">(optional) Color of the checkpoint while active</param>
-        public UIStep(int step, Panel statusPanel, Panel dataPanel, CheckStepMethodhandler initializer = default(CheckStepMethodhandler), CheckStepMethodhandler validator = default(CheckStepMethodhandler), CheckStepMethodhandler refresher = default(CheckStepMethodhandler), Color? InactiveColor = default(Color?), Color? activeColor = default(Color?))
+        public UIStep(int step, Panel statusPanel, Panel dataPanel, CheckStepMethodhandler initializer = null, CheckStepMethodhandler validator = null, CheckStepMethodhandler refresher = null, Color? InactiveColor = null, Color? activeColor = null)
         {
             // Store the step number
             m_Index = step;
@@ -205,7 +205,7 @@ namespace Peak.Converter
             if (m_PanelData != null)
                 m_PanelData.Visible = value;
             // If needed, transfer the focus to the data panel
-            if ((m_PanelData != null) && (value == true))
+            if ((m_PanelData != null) && value)
                 m_PanelData.Focus();
         }
         #endregion

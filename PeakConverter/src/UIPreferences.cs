@@ -118,7 +118,7 @@ namespace Peak.Converter
             {
                 this.m_prefRegistry = Registry.CurrentUser.CreateSubKey(m_RegKey);
 
-                this.m_Language = (WizardLanguage)WizardLanguage.Parse(typeof(WizardLanguage), (string)this.m_prefRegistry.GetValue("Language"));
+                this.m_Language = (WizardLanguage)Enum.Parse(typeof(WizardLanguage), (string)this.m_prefRegistry.GetValue("Language"));
                 this.m_StartStep = Convert.ToInt32(this.m_prefRegistry.GetValue("StartStep"));
                 this.m_TopMost = Boolean.Parse((string)this.m_prefRegistry.GetValue("TopMost"));
                 this.m_ShowSplash = Boolean.Parse((string)this.m_prefRegistry.GetValue("ShowSplash"));
@@ -129,7 +129,7 @@ namespace Peak.Converter
                 this.m_OverrideExistingFileUI = Boolean.Parse((string)this.m_prefRegistry.GetValue("OverrideExistingFileUI"));
                 this.m_ShutdownWindowsUI = Boolean.Parse((string)this.m_prefRegistry.GetValue("ShutdownWindowsUI"));
                 this.m_CsvSeparatorUI = (string)this.m_prefRegistry.GetValue("CsvSeparatorUI");
-                this.m_TargetFormat = (TraceFormat)TraceFormat.Parse(typeof(TraceFormat), (string)this.m_prefRegistry.GetValue("TargetFormat"));
+                this.m_TargetFormat = (TraceFormat)Enum.Parse(typeof(TraceFormat), (string)this.m_prefRegistry.GetValue("TargetFormat"));
                 this.m_TargetVersion = Double.Parse((string)this.m_prefRegistry.GetValue("TargetVersion"), CultureInfo.InvariantCulture);
                 this.m_TargetDirectory = (string)this.m_prefRegistry.GetValue("TargetDirectory");
                 this.m_TargetFileName = (string)this.m_prefRegistry.GetValue("TargetFileName");
@@ -187,92 +187,92 @@ namespace Peak.Converter
                 this.m_prefRegistry = Registry.CurrentUser.CreateSubKey(m_RegKey);
             }
 
-            var x = this.m_prefRegistry.GetValue("Language");
-            if ((x == null) || ((string)x == String.Empty))
+            var storedValue = this.m_prefRegistry.GetValue("Language");
+            if ((storedValue == null) || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("Language", m_DefaultLanguage.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("StartStep")) == null)
+            if ((storedValue = this.m_prefRegistry.GetValue("StartStep")) == null)
             {
                 this.m_prefRegistry.SetValue("StartStep", m_DefaultStartStep, RegistryValueKind.DWord);
             }
-            if ((x = this.m_prefRegistry.GetValue("TopMost")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("TopMost")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("TopMost", m_DefaultTopMost.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("ShowSplash")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("ShowSplash")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("ShowSplash", m_DefaultShowSplash.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("ZipResult")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("ZipResult")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("ZipResult", m_DefaultZipResult.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("KeepStepSettings")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("KeepStepSettings")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("KeepStepSettings", m_DefaultKeepStepSettings.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("AutocheckForUpdates")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("AutocheckForUpdates")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("AutocheckForUpdates", m_DefaultAutocheckForUpdates.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("UseDateTimeAsNameUI")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("UseDateTimeAsNameUI")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("UseDateTimeAsNameUI", m_DefaultUseDateTimeAsNameUI.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("OverrideExistingFileUI")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("OverrideExistingFileUI")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("OverrideExistingFileUI", m_DefaultOverrideExistingFileUI.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("ShutdownWindowsUI")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("ShutdownWindowsUI")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("ShutdownWindowsUI", m_DefaultShutdownWindowsUI.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("CsvSeparatorUI")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("CsvSeparatorUI")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("CsvSeparatorUI", m_DefaultCsvSeparatorUI, RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("TargetFormat")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("TargetFormat")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("TargetFormat", m_DefaultTargetFormat.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("TargetVersion")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("TargetVersion")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("TargetVersion", m_DefaultTargetVersion.ToString(CultureInfo.InvariantCulture), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("TargetDirectory")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("TargetDirectory")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("TargetDirectory", m_DefaultTargetDirectory, RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("TargetFileName")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("TargetFileName")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("TargetFileName", m_DefaultTargetFileName, RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("LastUsedSourceDirectory")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("LastUsedSourceDirectory")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("LastUsedSourceDirectory", m_DefaultLastUsedSourceDirectory, RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("LastUsedTargetDirectory")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("LastUsedTargetDirectory")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("LastUsedTargetDirectory", m_DefaultLastUsedTargetDirectory, RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("CsvSeparatorCMD")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("CsvSeparatorCMD")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("CsvSeparatorCMD", m_DefaultCsvSeparatorCMD, RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("UseDateTimeAsNameCMD")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("UseDateTimeAsNameCMD")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("UseDateTimeAsNameCMD", m_DefaultUseDateTimeAsNameCMD.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("OverrideExistingFileCMD")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("OverrideExistingFileCMD")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("OverrideExistingFileCMD", m_DefaultOverrideExistingFileCMD.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("ShutdownWindowsCMD")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("ShutdownWindowsCMD")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("ShutdownWindowsCMD", m_DefaultShutdownWindowsCMD.ToString(), RegistryValueKind.String);
             }
-            if ((x = this.m_prefRegistry.GetValue("EULAAccepted")) == null || ((string)x == String.Empty))
+            if ((storedValue = this.m_prefRegistry.GetValue("EULAAccepted")) == null || ((string)storedValue == String.Empty))
             {
                 this.m_prefRegistry.SetValue("EULAAccepted", m_DefaultEULAAccepted.ToString(), RegistryValueKind.String);
             }
@@ -561,7 +561,7 @@ namespace Peak.Converter
         /// Gets the default value determining if the saved aview and convert trace file settings 
         /// of the last trace conversion should be used. 
         /// </summary>
-        public static bool DefaultUseDefaultStepSettings
+        public static bool DefaultKeepStepSettings
         {
             get { return m_DefaultKeepStepSettings; }
         }
