@@ -236,7 +236,7 @@ namespace Peak.Trace.Binary
         {
             if (m_Initialized ^ value)
             {
-                if (value == true)
+                if (value)
                     InitializeWriter();
                 else
                     FinalizeWriter();

@@ -121,7 +121,7 @@ namespace Peak.Trace.Binary
             m_Type = msg.Type;
             m_Kind = msg.Kind;
             m_Direction = msg.Direction;
-            m_BusIndex = (byte)(Convert.ToByte(msg.Bus - 1));
+            m_BusIndex = Convert.ToByte(msg.Bus - 1);
             m_TimeOffset = Convert.ToUInt64(msg.TimeOffset * 1000);
             m_TimeScaling = (decimal)1.0;
             m_ErrorCode = msg.ErrorCode;
@@ -281,16 +281,16 @@ namespace Peak.Trace.Binary
         /// <summary>
         /// Third constructor (based on a binary record)
         /// </summary>
-        /// <param name="msgType">Type of the binary record</param>
+        /// <param name="recordType">Type of the binary record</param>
         /// <param name="message">Raw bytes of the binary record</param>
-        /// <param name="timeScaling">Decimal exponent of the record time unit</param>
-        public PeakBinaryMessage(RecordType msgType, byte[] message, int timeScaling)
+        /// <param name="timeUnitExponent">Decimal exponent of the record time unit</param>
+        public PeakBinaryMessage(RecordType recordType, byte[] message, int timeUnitExponent)
         {
             Initialize();
             // Nullity test
             if (message == null)
                 message = new byte[0];
-            this.ParseRecord(msgType, message, timeScaling);
+            this.ParseRecord(recordType, message, timeUnitExponent);
         }
         //---------------------------------------------------
         private void Initialize()
@@ -310,47 +310,47 @@ namespace Peak.Trace.Binary
             m_ParsingBytes = new byte[0];
             m_ParsingType = RecordType.RECORD_TRC_INVALID;
             m_Commentary = String.Empty;
-            m_BusIndex = (byte)(0x01);
+            m_BusIndex = 0x01;
             m_Valid = false;
         }
         //---------------------------------------------------
-        private void ParseRecord(Base.RecordType msgType, byte[] message, int timeScaling)
+        private void ParseRecord(Base.RecordType recordType, byte[] message, int timeUnitExponent)
         {
 
-            m_ParsingType = msgType;
+            m_ParsingType = recordType;
             m_ParsingBytes = message;
-            m_TimeScaling = (decimal)Math.Pow(10, (timeScaling + 6));
+            m_TimeScaling = (decimal)Math.Pow(10, (timeUnitExponent + 6));
             try
             {
                 m_NativeRecord = null;
-                switch (msgType)
+                switch (recordType)
                 {
-                    case RecordType.RECORD_CAN_TX_FD: // 0x01,
+                    case RecordType.RECORD_CAN_TX_FD:
                         {
                             ParseFrom(Native_RecordCanTxFdMsg.Parse(message));
                             break;
                         } // case RecordType.RECORD_CAN_TX_FD
-                    case RecordType.RECORD_CAN_TX_MSG: // 0x02,
+                    case RecordType.RECORD_CAN_TX_MSG:
                         {
                             ParseFrom(Native_RecordCanTxMsg.Parse(message));
                             break;
                         } // case RecordType.RECORD_CAN_TX_MSG
-                    case RecordType.RECORD_CAN_TX_RTR: // 0x03
+                    case RecordType.RECORD_CAN_TX_RTR:
                         {
                             ParseFrom(Native_RecordCanTxRtrMsg.Parse(message));
                             break;
                         } // case RecordType.RECORD_CAN_TX_RTR
-                    case RecordType.RECORD_CAN_RX_FD: // 0x04
+                    case RecordType.RECORD_CAN_RX_FD:
                         {
                             ParseFrom(Native_RecordCanRxFdMsg.Parse(message));
                             break;
                         } // case RecordType.RECORD_CAN_RX_FD
-                    case RecordType.RECORD_CAN_RX_MSG: // 0x05
+                    case RecordType.RECORD_CAN_RX_MSG:
                         {
                             ParseFrom(Native_RecordCanRxMsg.Parse(message));
                             break;
                         } // case RecordType.RECORD_CAN_RX_MSG
-                    case RecordType.RECORD_CAN_RX_RTR: // 0x06,
+                    case RecordType.RECORD_CAN_RX_RTR:
                         {
                             ParseFrom(Native_RecordCanRxRtrMsg.Parse(message));
                             break;
@@ -447,7 +447,7 @@ namespace Peak.Trace.Binary
                 {
                     m_Type = MessageType.Unknown;
                     m_Direction = MessageDirection.Tx;
-                    m_TimeOffset = (ulong)((decimal)record.TimestampSent * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.TimestampSent * m_TimeScaling);
                     m_ID = record.ID;
                     m_BusIndex = record.Bus;
                     m_Extended = ((record.Flags & CAN_MessageFlags.FLG_CAN_MSG_EXTENDED) == CAN_MessageFlags.FLG_CAN_MSG_EXTENDED);
@@ -484,7 +484,7 @@ namespace Peak.Trace.Binary
                 {
                     m_Type = MessageType.Tx;
                     m_Direction = MessageDirection.Tx;
-                    m_TimeOffset = (ulong)((decimal)record.TimestampSent * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.TimestampSent * m_TimeScaling);
                     m_ID = record.ID;
                     m_BusIndex = record.Bus;
                     m_Extended = ((record.Flags & CAN_MessageFlags.FLG_CAN_MSG_EXTENDED) == CAN_MessageFlags.FLG_CAN_MSG_EXTENDED);
@@ -510,7 +510,7 @@ namespace Peak.Trace.Binary
                 {
                     m_Type = MessageType.Tx;
                     m_Direction = MessageDirection.Tx;
-                    m_TimeOffset = (ulong)((decimal)record.TimestampSent * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.TimestampSent * m_TimeScaling);
                     m_RTR = true;
                     m_ID = record.ID;
                     m_BusIndex = record.Bus;
@@ -539,7 +539,7 @@ namespace Peak.Trace.Binary
                     m_ID = record.ID;
                     m_BusIndex = record.Bus;
                     m_Extended = ((record.Flags & CAN_MessageFlags.FLG_CAN_MSG_EXTENDED) == CAN_MessageFlags.FLG_CAN_MSG_EXTENDED);
-                    m_TimeOffset = (ulong)((decimal)record.Timestamp * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.Timestamp * m_TimeScaling);
                     m_Kind = MessageKind.FD;
                     if ((record.Flags & CAN_MessageFlags.FLG_CAN_MSG_BRS) == CAN_MessageFlags.FLG_CAN_MSG_BRS)
                         m_Kind = MessageKind.FB;
@@ -573,7 +573,7 @@ namespace Peak.Trace.Binary
                 {
                     m_Type = MessageType.Rx;
                     m_Direction = MessageDirection.Rx;
-                    m_TimeOffset = (ulong)((decimal)record.Timestamp * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.Timestamp * m_TimeScaling);
                     m_ID = record.ID;
                     m_BusIndex = record.Bus;
                     m_Extended = ((record.Flags & CAN_MessageFlags.FLG_CAN_MSG_EXTENDED) == CAN_MessageFlags.FLG_CAN_MSG_EXTENDED);
@@ -599,7 +599,7 @@ namespace Peak.Trace.Binary
                 {
                     m_Type = MessageType.Rx;
                     m_Direction = MessageDirection.Rx;
-                    m_TimeOffset = (ulong)((decimal)record.Timestamp * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.Timestamp * m_TimeScaling);
                     m_RTR = true;
                     m_ID = record.ID;
                     m_BusIndex = record.Bus;
@@ -628,7 +628,7 @@ namespace Peak.Trace.Binary
 
                     m_Type = MessageType.Warng;
                     m_Direction = MessageDirection.Rx;
-                    m_TimeOffset = (ulong)((decimal)record.Timestamp * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.Timestamp * m_TimeScaling);
                     m_Kind = MessageKind.ST;
                     m_ID = uint.MaxValue;
                     m_Extended = true;
@@ -673,7 +673,7 @@ namespace Peak.Trace.Binary
                     m_Kind = MessageKind.EC;
                     m_ID = uint.MaxValue;
                     m_BusIndex = record.Bus;
-                    m_TimeOffset = (ulong)((decimal)record.Timestamp * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.Timestamp * m_TimeScaling);
                     m_Length = 2; // Bytes to represent the error counter
                     m_Data.AddRange(new byte[2] { record.ReceptionErrorsCount, record.TransmissionErrorsCount });
                     m_NativeRecord = record;
@@ -697,7 +697,7 @@ namespace Peak.Trace.Binary
                     m_Kind = MessageKind.ER;
                     m_ID = GetIdFromErrorType(record.ErrorType);
                     m_BusIndex = record.Bus;
-                    m_TimeOffset = (ulong)((decimal)record.Timestamp * m_TimeScaling);
+                    m_TimeOffset = (ulong)(record.Timestamp * m_TimeScaling);
                     m_Length = 4; // Bytes to represent the error frame
                     m_Data.AddRange(new byte[4] {
                         (byte)record.Direction,
@@ -721,8 +721,8 @@ namespace Peak.Trace.Binary
             m_Valid = false;
             try
             {
-                ulong timestamp = ((ulong)((decimal)record.Timestamp * m_TimeScaling));
-                m_Commentary = $"Bus-Load information ({(((double)timestamp) / 1000.0).ToString("F3")}) --> Bus: {record.Bus + 1} - Load: {record.BusLoad} %";
+                ulong timestamp = ((ulong)(record.Timestamp * m_TimeScaling));
+                m_Commentary = $"Bus-Load information ({(timestamp / 1000.0).ToString("F3")}) --> Bus: {record.Bus + 1} - Load: {record.BusLoad} %";
                 m_BusIndex = record.Bus;
                 m_NativeRecord = record;
             }
@@ -769,8 +769,8 @@ namespace Peak.Trace.Binary
             m_Valid = false;
             try
             {
-                ulong timestamp = ((ulong)((decimal)record.Timestamp * m_TimeScaling));
-                m_Commentary = $"Critical overrun notification from FPGA ({(((double)timestamp) / 1000.0).ToString("F3")}) --> Bus: {record.Bus + 1}";
+                ulong timestamp = ((ulong)(record.Timestamp * m_TimeScaling));
+                m_Commentary = $"Critical overrun notification from FPGA ({(timestamp / 1000.0).ToString("F3")}) --> Bus: {record.Bus + 1}";
                 m_BusIndex = record.Bus;
                 m_NativeRecord = record;
             }
@@ -786,8 +786,8 @@ namespace Peak.Trace.Binary
             m_Valid = false;
             try
             {
-                ulong timestamp = ((ulong)((decimal)record.Timestamp * m_TimeScaling));
-                m_Commentary = $"Overrun notification ({(((double)timestamp) / 1000.0).ToString("F3")}) --> Bus: {record.Bus + 1} - Overruns: {record.Overruns}";
+                ulong timestamp = ((ulong)(record.Timestamp * m_TimeScaling));
+                m_Commentary = $"Overrun notification ({(timestamp / 1000.0).ToString("F3")}) --> Bus: {record.Bus + 1} - Overruns: {record.Overruns}";
                 m_BusIndex = record.Bus;
                 m_NativeRecord = record;
             }
@@ -818,7 +818,7 @@ namespace Peak.Trace.Binary
         /// <returns><c>true</c> if message is valid for the target version, <c>false</c> otherwise</returns>
         public bool ValidateForTargetVersion(double targetVersion)
         {
-            return Convert.ToBoolean(new PelnonoMessage(this)?.ValidateForTargetVersion(targetVersion));
+            return new PelnonoMessage(this).ValidateForTargetVersion(targetVersion);
         }
 
 
@@ -834,12 +834,12 @@ namespace Peak.Trace.Binary
             {
                 switch (this.ParsingRecordType)
                 {
-                    case RecordType.RECORD_CAN_TX_FD://=0x01
-                    case RecordType.RECORD_CAN_TX_MSG://=0x02
-                    case RecordType.RECORD_CAN_TX_RTR://=0x03
-                    case RecordType.RECORD_CAN_RX_FD://=0x04
-                    case RecordType.RECORD_CAN_RX_MSG://=0x05
-                    case RecordType.RECORD_CAN_RX_RTR://=0x06
+                    case RecordType.RECORD_CAN_TX_FD:
+                    case RecordType.RECORD_CAN_TX_MSG:
+                    case RecordType.RECORD_CAN_TX_RTR:
+                    case RecordType.RECORD_CAN_RX_FD:
+                    case RecordType.RECORD_CAN_RX_MSG:
+                    case RecordType.RECORD_CAN_RX_RTR:
                         {
                             ((Base.ITimestampAdjustable)m_NativeRecord).AdjustTimestamp(startTimeInMicroseconds);
                             break;
@@ -873,7 +873,7 @@ namespace Peak.Trace.Binary
 
         public static bool IsCanRecord(RecordType recordType)
         {
-            return ((ushort)recordType >= 1 && (ushort)recordType <= 9);
+            return (recordType >= RecordType.RECORD_CAN_RX_MSG && recordType <= RecordType.RECORD_CAN_BUSLOAD);
         }
         public static uint GetIdFromErrorType(CAN_ErrorType error)
         {
@@ -913,7 +913,7 @@ namespace Peak.Trace.Binary
                     {
                         strTmp += String.Format("{0:X} ", m_ParsingBytes[i]);
                     }
-                    return strTmp + m_ParsingBytes.Last<byte>().ToString("X");
+                    return strTmp + m_ParsingBytes.Last().ToString("X");
                 }
             }
 
@@ -921,7 +921,7 @@ namespace Peak.Trace.Binary
         /// <summary>
         /// Indicates if the message is valid (<c>true</c>/<c>false</c>)
         /// </summary>
-        public Boolean Valid => ((m_Valid == true) && Peak.Trace.Binary.PeakBinaryMessage.IsCanRecord(m_ParsingType));
+        public Boolean Valid => (m_Valid && IsCanRecord(m_ParsingType));
         /// <summary>
         /// External access to read-only <see cref="m_ParsingBytes"/> member data
         /// </summary>
