@@ -430,25 +430,25 @@ namespace Peak.Converter
 		{
 			if (ExistsWriterForBus(busNumber))
 			{
-				base.m_CurrentWriter = GetWriterForBus(busNumber);
+				m_CurrentWriter = GetWriterForBus(busNumber);
 			}
 			else
 			{
 				try
 				{
-					base.m_CurrentWriter = (ITraceWriter)base.m_CurrentWriter.CreateNew();
+					m_CurrentWriter = (ITraceWriter)m_CurrentWriter.CreateNew();
 					m_CurrentWriter.OwnerBus = busNumber;
-					m_CurrentWriter.TargetPath = Path.Combine(Path.GetDirectoryName(base.m_TargetPath), String.Format("{0}_BUS{1}{2}",
-						Path.GetFileNameWithoutExtension(base.m_TargetPath),
-						busNumber, Path.GetExtension(base.m_TargetPath)));
+					m_CurrentWriter.TargetPath = Path.Combine(Path.GetDirectoryName(m_TargetPath), String.Format("{0}_BUS{1}{2}",
+						Path.GetFileNameWithoutExtension(m_TargetPath),
+						busNumber, Path.GetExtension(m_TargetPath)));
 					m_Writers.Add(m_CurrentWriter);
 					m_CurrentWriter.Active = true;
-					base.m_CreatedFileNames.Add(Path.GetFileName(m_CurrentWriter.TargetPath));
+					m_CreatedFileNames.Add(Path.GetFileName(m_CurrentWriter.TargetPath));
 					WriteHeader();
 				}
 				catch
 				{
-					base.m_CurrentWriter = null;
+					m_CurrentWriter = null;
 					throw;
 				}
 			}
@@ -465,10 +465,10 @@ namespace Peak.Converter
 			{
 				BtrcReader reader = m_Reader as BtrcReader;
 				PeakBinaryMessage message = null;
-                bool dateTimeFileName = (m_TargetFormat == TraceFormat.TRC
+                bool fileForEachBus = (m_TargetFormat == TraceFormat.TRC
                                         && (m_CurrentWriter.TargetVersion <= 1.1 || m_CurrentWriter.TargetVersion == 2.0));
                 //Initialize the convertion/reader process
-                if (!InitializeConvertion(reader.Trace.StartTime, reader.Trace.Path, !dateTimeFileName))
+                if (!InitializeConvertion(reader.Trace.StartTime, reader.Trace.Path, !fileForEachBus))
                 {
                     return;
                 }
@@ -476,7 +476,7 @@ namespace Peak.Converter
 				long step = 0;
 				while (reader.ReadNextMessage(out message) && !m_Aborted)
 				{
-					if (dateTimeFileName)
+					if (fileForEachBus)
                     {
 						CheckCurrentWriter(message.Bus + 1);
 					}
@@ -534,10 +534,10 @@ namespace Peak.Converter
 			{
 				SessionMessage[] messages;
 				BtrSessionEntry entry = m_Reader as BtrSessionEntry;
-                bool dateTimeFileName = (m_TargetFormat == TraceFormat.TRC
+                bool fileForEachBus = (m_TargetFormat == TraceFormat.TRC
                                         && (m_CurrentWriter.TargetVersion <= 1.1 || m_CurrentWriter.TargetVersion == 2.0));
 				//Initialize the convertion/reader process
-                if (!InitializeConvertion((double)entry.Description.DateAndTime, entry.SourcePath, !dateTimeFileName))
+                if (!InitializeConvertion((double)entry.Description.DateAndTime, entry.SourcePath, !fileForEachBus))
                 {
                     return;
                 }
@@ -548,7 +548,7 @@ namespace Peak.Converter
 					//Create a trace for every Bus number, if is needed.
 					foreach (SessionMessage message in messages)
 					{
-						if (dateTimeFileName)
+						if (fileForEachBus)
 						{
 							CheckCurrentWriter((byte)((byte)message.Message.Source + 1));
 						}
@@ -583,16 +583,16 @@ namespace Peak.Converter
         {
 			AscReader reader;
 			AscMessage message = null;
-			bool dateTimeFileName;
+			bool fileForEachBus;
 			double previousTime = 0;
 			List<byte> invalidBuses = new List<byte>();
             try
             {
-				dateTimeFileName = m_TargetFormat == TraceFormat.TRC
+				fileForEachBus = m_TargetFormat == TraceFormat.TRC
 					&& (m_CurrentWriter.TargetVersion <= 1.1 || m_CurrentWriter.TargetVersion == 2.0);
 				reader = m_Reader as AscReader;
 				//Initialize the convertion process
-                if (!InitializeConvertion(reader.Trace.StartTime, reader.Trace.Path, !dateTimeFileName))
+                if (!InitializeConvertion(reader.Trace.StartTime, reader.Trace.Path, !fileForEachBus))
                 {
                     return;
                 }
@@ -600,15 +600,15 @@ namespace Peak.Converter
                 while (reader.ReadNextMessage(out message) && !m_Aborted)
                 {
 					//Add invalid bus numbers
-					if (message.Bus > (byte)0x10
+					if (message.Bus > 0x10
 						&& !invalidBuses.Contains(message.Bus)
-						&& !dateTimeFileName
+						&& !fileForEachBus
 						&& m_TargetFormat == TraceFormat.TRC)
 					{
 						invalidBuses.Add(message.Bus);
 					}
 					//Create a trace for every Bus number, if is needed.
-					if (dateTimeFileName && message.Bus > 0)
+					if (fileForEachBus && message.Bus > 0)
 					{
 						CheckCurrentWriter(message.Bus);
 					}
@@ -657,15 +657,15 @@ namespace Peak.Converter
 		{
 			TrcReader reader;
 			PelnonoMessage message = null;
-			bool dateTimeFileName;
+			bool fileForEachBus;
 			List<byte> invalidBuses = new List<byte>();
             try
             {
-				dateTimeFileName = m_TargetFormat == TraceFormat.TRC
+				fileForEachBus = m_TargetFormat == TraceFormat.TRC
 					&& (m_CurrentWriter.TargetVersion <= 1.1 || m_CurrentWriter.TargetVersion == 2.0);
 				reader = m_Reader as TrcReader;
                 //Initialize the convertion process
-                if (!InitializeConvertion(reader.Trace.StartTime, reader.Trace.Path, !dateTimeFileName))
+                if (!InitializeConvertion(reader.Trace.StartTime, reader.Trace.Path, !fileForEachBus))
                 {
                     return;
                 }
@@ -673,15 +673,15 @@ namespace Peak.Converter
                 while (reader.ReadNextMessage(out message) && !m_Aborted)
                 {
 					//Add invalid bus numbers
-					if (message.Bus > (byte)0x10
+					if (message.Bus > 0x10
 						&& !invalidBuses.Contains(message.Bus)
-						&& !dateTimeFileName
+						&& !fileForEachBus
 						&& m_TargetFormat == TraceFormat.TRC)
 					{
 						invalidBuses.Add(message.Bus);
 					}
 					//Create a trace for every Bus number, if is needed.
-					if (dateTimeFileName)
+					if (fileForEachBus)
 					{
 						CheckCurrentWriter(message.Bus);
 					}
