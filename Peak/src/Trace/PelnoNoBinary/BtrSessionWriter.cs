@@ -104,7 +104,7 @@ namespace Peak.Trace.PelnoNoBinary
             m_Writer = new BinaryWriter(File.Create(m_TargetPath));
             // Skips sector 0 so message sectors start at sector 1, the StartLocation that
             // WriteHeader records; the session table is written into the skipped area later.
-            m_Writer.Seek((int)DataSector.Size, SeekOrigin.Begin);
+            m_Writer.Seek(DataSector.Size, SeekOrigin.Begin);
             PrepareAllocationTable();
 
             m_Initialized = true;
@@ -208,7 +208,7 @@ namespace Peak.Trace.PelnoNoBinary
 
             // The 25th record fills slots 0 to 24 and triggers the flush, so the index is back to
             // 0 whenever this method returns.
-            if (m_CurrentIndex == 25)
+            if (m_CurrentIndex == DataSector.MESSAGES_BLOCK_COUNT)
                 FlushSector();
         }
 
@@ -231,14 +231,14 @@ namespace Peak.Trace.PelnoNoBinary
             if (StartTime == null)
                 StartTime = info.StartTime;
 
-            DateTime d = new DateTime(1899, 12, 30);
+            DateTime sessionStart = new DateTime(1899, 12, 30);
             // StartTime counts days from 1899-12-30; for example, 1.5 gives 1899-12-31 12:00.
-            d = d.AddDays((double)StartTime);
+            sessionStart = sessionStart.AddDays((double)StartTime);
 
-            TimeSpan t = TimeSpan.FromTicks(d.Ticks);
+            TimeSpan sinceYearOne = TimeSpan.FromTicks(sessionStart.Ticks);
             // Ticks are 100 ns units from 0001-01-01, so this is that instant in microseconds
             // since year 1; SessionTimestamp splits the 64-bit value into two halves.
-            ulong offsetIn_uS = Convert.ToUInt64(t.TotalMilliseconds * 1000);
+            ulong offsetIn_uS = Convert.ToUInt64(sinceYearOne.TotalMilliseconds * 1000);
 
             SessionDescriptor header = new SessionDescriptor();
             // Each setter creates the seven-byte data array if it is missing; new Version() stores
@@ -251,7 +251,7 @@ namespace Peak.Trace.PelnoNoBinary
                 LinkSector = 0,
             };
 
-            header.DateAndTime = new SessionDateTime(d);
+            header.DateAndTime = new SessionDateTime(sessionStart);
 
             header.Timestamp = new SessionTimestamp()
             {
@@ -268,8 +268,8 @@ namespace Peak.Trace.PelnoNoBinary
             // to 32 bytes, so the 16 entries take 512 bytes, and the stream is left right after
             // them, where the next sector write lands.
             m_Writer.Seek(0, SeekOrigin.Begin);
-            foreach (SessionDescriptor i in m_SessionTable)
-                m_Writer.Write(i.Bytes);
+            foreach (SessionDescriptor descriptor in m_SessionTable)
+                m_Writer.Write(descriptor.Bytes);
 
             // The first sector, created in the constructor, gets the same stamp that FlushSector
             // gives every later one.

@@ -117,7 +117,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
             return (m_Version < 3 ? 0 : BitConverter.ToUInt32(m_Data, 3));
         }
 
-        private void SetLinStartkSector(UInt32 value)
+        private void SetLinkStartSector(UInt32 value)
         {
             if (m_Data == null) m_Data = new byte[7];
 
@@ -161,7 +161,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
         public UInt32 LinkSector
         {
-            set { SetLinStartkSector(value); }
+            set { SetLinkStartSector(value); }
             get { return GetLinkStartSector(); }
         }
 
@@ -231,7 +231,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
             }
             catch
             {
-                m_DayOfWeek = (byte)0xFF;
+                m_DayOfWeek = 0xFF;
             }
 
             m_Hour = (hour);
@@ -356,7 +356,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
         public Int32 CompareTo(SessionDateTime other)
         {
             // Counter-based
-            if (m_DayOfWeek == (byte)0xFF)
+            if (m_DayOfWeek == 0xFF)
                 return (CompareAsInteger(other));
 
             // DateTime-based
@@ -568,7 +568,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
         {
             set { SetTimestamp64(value); }
             // Rebuilds the 64-bit value, the inverse of SetTimestamp64.
-            get { return ((((UInt64)m_MarkerCount) << 32) | (UInt64)m_TimeStamp); }
+            get { return ((((UInt64)m_MarkerCount) << 32) | m_TimeStamp); }
         }
 
         public UInt32 Microseconds
@@ -692,7 +692,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
 
         #region Attributes
 
-        private SessionInfo m_Version;
+        private SessionInfo m_Information;
         private SessionDateTime m_BeginDateTime;
         private SessionTimestamp m_TimeStamp;
         private SessionLocation m_StartLocation;
@@ -770,7 +770,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
             // The managed array to contain the final data
             byte[] rawStuff = new byte[length];
 
-            // Allocate a new chunk of BytesWritten memory.
+            // Allocate a new chunk of unmanaged memory.
             IntPtr buffer = Marshal.AllocHGlobal(length);
             try
             {
@@ -803,8 +803,8 @@ namespace Peak.Trace.PelnoNoBinary.Base
         // Session Information
         public SessionInfo Information
         {
-            set { m_Version = value; }
-            get { return (m_Version); }
+            set { m_Information = value; }
+            get { return (m_Information); }
         }
 
         // Start Location
@@ -951,7 +951,7 @@ namespace Peak.Trace.PelnoNoBinary.Base
             // The managed array to contain the final data
             byte[] rawStuff = new byte[length];
 
-            // Allocate a new chunk of BytesWritten memory.
+            // Allocate a new chunk of unmanaged memory.
             IntPtr buffer = Marshal.AllocHGlobal(length);
             try
             {
@@ -997,13 +997,13 @@ namespace Peak.Trace.PelnoNoBinary.Base
         {
             // Clears the old length and keeps the interface; the value must stay within 0 to 15,
             // or its upper bits land in the interface nibble.
-            m_LengthAndInterface &= (byte)0xF0;
+            m_LengthAndInterface &= 0xF0;
             m_LengthAndInterface |= value;
         }
 
         private void SetInterface(RxInterface value)
         {
-            m_LengthAndInterface &= (byte)0x0F;
+            m_LengthAndInterface &= 0x0F;
             // The shift yields an int, so Convert.ToByte throws OverflowException for interfaces
             // above 15; for example, 3 stores 0x30.
             m_LengthAndInterface |= Convert.ToByte((Byte)value << 4);

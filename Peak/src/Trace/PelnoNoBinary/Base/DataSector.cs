@@ -155,18 +155,18 @@ namespace Peak.Trace.PelnoNoBinary.Base
         private SessionDateTime GetDateTime()
         {
             byte Day, Month, Year;
-            byte Hour, Minute, Second, Millisec;
+            byte Hour, Minute, Second, Hundreds;
 
             Day = Convert.ToByte(m_DateOfRun & 0x000000FF);
             Month = Convert.ToByte((m_DateOfRun & 0x0000FF00) >> 8);
             Year = Convert.ToByte((m_DateOfRun & 0x00FF0000) >> 16);
 
-            Millisec = Convert.ToByte(m_TimeOfRun & 0x000000FF);
+            Hundreds = Convert.ToByte(m_TimeOfRun & 0x000000FF);
             Second = Convert.ToByte((m_TimeOfRun & 0x0000FF00) >> 8);
             Minute = Convert.ToByte((m_TimeOfRun & 0x00FF0000) >> 16);
             Hour = Convert.ToByte((m_TimeOfRun & 0xFF000000) >> 24);
 
-            return new SessionDateTime(Year, Month, Day, Hour, Minute, Second, Millisec);
+            return new SessionDateTime(Year, Month, Day, Hour, Minute, Second, Hundreds);
         }
         private void SetDateTime(SessionDateTime dataTime)
         {
