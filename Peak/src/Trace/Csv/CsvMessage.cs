@@ -161,7 +161,7 @@ namespace Peak.Trace.Csv
                 if (!m_RTR)
                 {
                     for (int i = 0; i < m_Length; i++)
-                        m_DataBytes[i] = byte.Parse(msgParts[6 + i], System.Globalization.NumberStyles.HexNumber);
+                        m_DataBytes[i] = byte.Parse(msgParts[6 + i], NumberStyles.HexNumber);
 
                     // Check of the message contains optional information
                     //

@@ -162,16 +162,10 @@ namespace Peak.Trace.Csv
         {
             if (m_Initialized ^ value)
             {
-                switch (value)
-                {
-                    case true:
-                        InitializeWriter();
-                        break;
-
-                    default:
-                        FinalizeWriter();
-                        break;
-                }
+                if (value)
+                    InitializeWriter();
+                else
+                    FinalizeWriter();
             }
         }
 
@@ -271,7 +265,7 @@ namespace Peak.Trace.Csv
                 StartTime = info.StartTime;
 
             // Generates start time
-            string StartTimeString = ((DateTime)new DateTime(1899, 12, 30).AddDays(StartTime.Value)).ToString("dd/MM/yyyy HH:mm:ss.fff");
+            string StartTimeString = new DateTime(1899, 12, 30).AddDays(StartTime.Value).ToString("dd/MM/yyyy HH:mm:ss.fff");
 
             // Start time
             //

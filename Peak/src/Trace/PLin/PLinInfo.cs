@@ -76,30 +76,21 @@ namespace Peak.Trace.PLin
         {
             try
             {
-                StreamReader cfstreamReader;
                 string header;
-                string value;
+                string line;
 
                 header = string.Empty;
                 dataStart = 0;
 
-                cfstreamReader = new StreamReader(m_TraceInfo.Path);
-                try
+                using (StreamReader reader = new StreamReader(m_TraceInfo.Path))
                 {
-                    value = cfstreamReader.ReadLine();
+                    line = reader.ReadLine();
 
-                    while (value != null && (value == string.Empty || value.StartsWith(";")))
+                    while (line != null && (line == string.Empty || line.StartsWith(";")))
                     {
-                        header += value;
-                        dataStart = cfstreamReader.GetCurrentIndex();
-                        value = cfstreamReader.ReadLine();
-                    }
-                }
-                finally
-                {
-                    if (cfstreamReader != null)
-                    {
-                        cfstreamReader.Dispose();
+                        header += line;
+                        dataStart = reader.GetCurrentIndex();
+                        line = reader.ReadLine();
                     }
                 }
 
@@ -137,7 +128,7 @@ namespace Peak.Trace.PLin
                 }
                 else if ((match = Regex.Match(m_Header, STR_RULE_TRC_STARTTIME_0)).Success)
                 {
-                    return Convert.ToDouble((DateTime.Parse(match.Groups[1].Value) - new DateTime(1899,12,30)).TotalDays);
+                    return (DateTime.Parse(match.Groups[1].Value) - new DateTime(1899,12,30)).TotalDays;
                 }
             }
             catch { }

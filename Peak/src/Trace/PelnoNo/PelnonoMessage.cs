@@ -204,21 +204,21 @@ namespace Peak.Trace.PelnoNo
 
 			if ((source.Type == MessageType.Rx) || (source.Type == MessageType.Tx))
 			{
-				if ((source.Kind & Peak.Trace.VectorAsc.AscFlags.FDF) == Peak.Trace.VectorAsc.AscFlags.FDF )
+				if ((source.Flags & Peak.Trace.VectorAsc.AscFlags.FDF) == Peak.Trace.VectorAsc.AscFlags.FDF )
 				{
 					m_Kind = MessageKind.FD;
-					if ( ( source.Kind & Peak.Trace.VectorAsc.AscFlags.ESI ) == Peak.Trace.VectorAsc.AscFlags.ESI && 
-						( source.Kind & Peak.Trace.VectorAsc.AscFlags.BRS ) == Peak.Trace.VectorAsc.AscFlags.BRS ) {
+					if ( ( source.Flags & Peak.Trace.VectorAsc.AscFlags.ESI ) == Peak.Trace.VectorAsc.AscFlags.ESI && 
+						( source.Flags & Peak.Trace.VectorAsc.AscFlags.BRS ) == Peak.Trace.VectorAsc.AscFlags.BRS ) {
 						m_Kind = MessageKind.BI;
 					} else {
 
-						if ((source.Kind & Peak.Trace.VectorAsc.AscFlags.ESI) == Peak.Trace.VectorAsc.AscFlags.ESI)
+						if ((source.Flags & Peak.Trace.VectorAsc.AscFlags.ESI) == Peak.Trace.VectorAsc.AscFlags.ESI)
 							m_Kind = MessageKind.FE;
-						if ((source.Kind & Peak.Trace.VectorAsc.AscFlags.BRS) == Peak.Trace.VectorAsc.AscFlags.BRS)
+						if ((source.Flags & Peak.Trace.VectorAsc.AscFlags.BRS) == Peak.Trace.VectorAsc.AscFlags.BRS)
 							m_Kind = MessageKind.FB;
 					}
 				}
-				else if ((source.Kind & Peak.Trace.VectorAsc.AscFlags.RTR) == Peak.Trace.VectorAsc.AscFlags.RTR)
+				else if ((source.Flags & Peak.Trace.VectorAsc.AscFlags.RTR) == Peak.Trace.VectorAsc.AscFlags.RTR)
 					m_Kind = MessageKind.RR;
 				else
 					m_Kind = MessageKind.DT;

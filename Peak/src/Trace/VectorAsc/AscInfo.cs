@@ -86,8 +86,8 @@ namespace Peak.Trace.VectorAsc
         {
             try
             {
-                string strTemp = "";
-                List<string> lstTemp;
+                string header = "";
+                List<string> tokens;
                 double tempValue;
 
                 dataStart = 0;
@@ -102,7 +102,7 @@ namespace Peak.Trace.VectorAsc
                 // or the trigger block starts.
                 //
                 String line;
-                lstTemp = new List<string>();
+                tokens = new List<string>();
 
                 using (StreamReader reader = new StreamReader(m_TraceInfo.Path))
                 {
@@ -111,21 +111,21 @@ namespace Peak.Trace.VectorAsc
                         maxLines--;
                         if (line.Trim() != string.Empty)
                         {
-                            lstTemp.AddRange(line.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries));
+                            tokens.AddRange(line.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries));
 
                             // Checks for a number or for the trigger block info (for the version), that cannot be added to header information
-                            if (double.TryParse(lstTemp[0], out tempValue) || line.ToLower().Contains("begin triggerblock"))
-                                return strTemp;
+                            if (double.TryParse(tokens[0], out tempValue) || line.ToLower().Contains("begin triggerblock"))
+                                return header;
 
-                            strTemp += line + "$";
+                            header += line + "$";
                             dataStart = reader.GetCurrentIndex();
-                            lstTemp.Clear();
+                            tokens.Clear();
                             if (maxLines == 0)
-                                return strTemp;
+                                return header;
                         }
                     }
                 }
-                return strTemp;
+                return header;
             }
             catch
             {
@@ -185,11 +185,10 @@ namespace Peak.Trace.VectorAsc
                     // Based on the file header information, the time is calculated.
                     //
                     foreach (CultureInfo iCulture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
-                        foreach (string patterns in iFormatsDatePatterns)
-                            if (DateTime.TryParseExact(m_DateTimeHeader, patterns, iCulture, DateTimeStyles.None, out dtDate))
+                        foreach (string pattern in iFormatsDatePatterns)
+                            if (DateTime.TryParseExact(m_DateTimeHeader, pattern, iCulture, DateTimeStyles.None, out dtDate))
                             {
-                                TimeSpan iAux = (dtDate - new DateTime(1899, 12, 30));
-                                return iAux.TotalDays;
+                                return (dtDate - new DateTime(1899, 12, 30)).TotalDays;
                             }
                 }
             }

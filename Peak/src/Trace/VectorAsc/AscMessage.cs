@@ -485,7 +485,7 @@ namespace Peak.Trace.VectorAsc
         private void ParseAsAsc7x()
         {
             List<string> vTokens;
-            uint htmp;
+            uint parsedId;
             string parseText = m_ParsingText;
             try
             {
@@ -496,7 +496,7 @@ namespace Peak.Trace.VectorAsc
                 m_Extended = vTokens[2].IndexOf('x') != -1;
                 m_Kind = m_Extended ? EventKind.MessageExtended : EventKind.Message;
                 vTokens[2] = vTokens[2].Replace("x", "").Replace("x", "");
-                m_ID = uint.TryParse(vTokens[2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out htmp) ? htmp : uint.MaxValue;
+                m_ID = uint.TryParse(vTokens[2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out parsedId) ? parsedId : uint.MaxValue;
                 m_NoIDsButSymbols = m_ID == uint.MaxValue;
                 m_Type = (MessageType)Enum.Parse(typeof(MessageType), vTokens[3]);
                 m_Direction = m_Type == MessageType.Tx ? MessageDirection.Tx : MessageDirection.Rx;
@@ -513,7 +513,7 @@ namespace Peak.Trace.VectorAsc
                                 m_Extended = vTokens[i + 2].IndexOf('x') != -1;
                                 m_Kind = m_Extended ? EventKind.MessageExtended : EventKind.Message;
                                 vTokens[i + 2] = vTokens[i + 2].Replace("x", "").Replace("X", "");
-                                m_ID = uint.TryParse(vTokens[i + 2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out htmp) ? htmp : uint.MaxValue;
+                                m_ID = uint.TryParse(vTokens[i + 2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out parsedId) ? parsedId : uint.MaxValue;
                                 m_Valid = m_ID != uint.MaxValue;
                                 break;
                             }
@@ -556,7 +556,7 @@ namespace Peak.Trace.VectorAsc
         private void ParseAsAsc81()
         {
             List<string> vTokens;
-            uint htmp;
+            uint parsedId;
             string parseText = m_ParsingText;
             try
             {
@@ -567,7 +567,7 @@ namespace Peak.Trace.VectorAsc
                 m_Extended = vTokens[2].IndexOf('x') != -1;
                 m_Kind = m_Extended ? EventKind.MessageExtended : EventKind.Message;
                 vTokens[2] = vTokens[2].Replace("x", "").Replace("x", "");
-                m_ID = uint.TryParse(vTokens[2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out htmp) ? htmp : uint.MaxValue;
+                m_ID = uint.TryParse(vTokens[2], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer, null, out parsedId) ? parsedId : uint.MaxValue;
                 m_NoIDsButSymbols = m_ID == uint.MaxValue;
                 m_Type = (MessageType)Enum.Parse(typeof(MessageType), vTokens[3]);
                 m_Direction = m_Type == MessageType.Tx ? MessageDirection.Tx : MessageDirection.Rx;
@@ -580,7 +580,7 @@ namespace Peak.Trace.VectorAsc
                         m_Extended = vTokens[n + 2].IndexOf('x') != -1;
                         m_Kind = m_Extended ? EventKind.MessageExtended : EventKind.Message;
                         vTokens[n + 2] = vTokens[n + 2].Replace("x", "").Replace("X", "");
-                        m_ID = uint.TryParse(vTokens[n + 2], out htmp) ? htmp : uint.MaxValue;
+                        m_ID = uint.TryParse(vTokens[n + 2], out parsedId) ? parsedId : uint.MaxValue;
                         m_Valid = m_ID != uint.MaxValue;
                         break;
                     }
@@ -639,14 +639,14 @@ namespace Peak.Trace.VectorAsc
                 vTokens.RemoveRange(0, 3);
                 m_Length = byte.Parse(vTokens[0]);
                 vTokens.RemoveAt(0);
-                m_Flags = (AscFlags)(uint)(int.Parse(vTokens[m_Length + 2], NumberStyles.HexNumber) & 1048575);
+                m_Flags = (AscFlags)(uint)(int.Parse(vTokens[m_Length + 2], NumberStyles.HexNumber) & 0xFFFFF);
                 vTokens.RemoveAt(m_Length + 2);
                 if (m_Length > 0)
                 {
                     for (int j = 0; j < m_Length; j++)
                         m_DataBytes.Add(byte.Parse(vTokens[j], m_HexRepresentation ? NumberStyles.HexNumber : NumberStyles.Integer));
                 }
-                vTokens.RemoveRange(0, (int)m_Length);
+                vTokens.RemoveRange(0, m_Length);
                 m_Valid = vTokens.Count == 7;
             }
             catch
@@ -677,8 +677,7 @@ namespace Peak.Trace.VectorAsc
 
         private string ConvertToAsc81FDString()
         {
-            string canfdLine;
-            string flags;
+            string dataBytes;
             if (RTR)
             {
                 return string.Format("{0,11:0.000000} CANFD {1,3} {2} {3, 11} {4, 32} {5} {6} {7} {8,2} {9,8} {10,4} {11,8} {12,8} {13,8} {14,8} {15,8} {16,8}", m_TimeOffset, m_BusIndex, m_Type == MessageType.Tx ? "Tx" : "Rx", m_ID.ToString("X") + (m_Extended ? "x" : " "), "", (m_Flags & AscFlags.BRS) == AscFlags.BRS ? 1 : 0, (m_Flags & AscFlags.ESI) == AscFlags.ESI ? 1 : 0, TrcInfo.GetDLCFromLength(m_Length), 0, 0, 0, (uint)m_Flags, 0, 0, 0, 0, 0);
@@ -687,12 +686,11 @@ namespace Peak.Trace.VectorAsc
             {
                 case MessageType.Rx:
                 case MessageType.Tx:
-                    flags = FormatDataBytesFD();
-                    return string.Format("{0,11:0.000000} CANFD {1,3} {2} {3,11} {4,32} {5} {6} {7} {8,2} {9} {10,8} {11,4} {12,8:X} {13,8} {14,8} {15,8} {16,8} {17,8}", m_TimeOffset, m_BusIndex, m_Type == MessageType.Tx ? "Tx" : "Rx", m_ID.ToString("X") + (m_Extended ? "x" : " "), "", (m_Flags & AscFlags.BRS) == AscFlags.BRS ? 1 : 0, (m_Flags & AscFlags.ESI) == AscFlags.ESI ? 1 : 0, TrcInfo.GetDLCFromLength(m_Length), m_Length, flags, 0, 0, (uint)m_Flags, 0, 0, 0, 0, 0);
+                    dataBytes = FormatDataBytesFD();
+                    return string.Format("{0,11:0.000000} CANFD {1,3} {2} {3,11} {4,32} {5} {6} {7} {8,2} {9} {10,8} {11,4} {12,8:X} {13,8} {14,8} {15,8} {16,8} {17,8}", m_TimeOffset, m_BusIndex, m_Type == MessageType.Tx ? "Tx" : "Rx", m_ID.ToString("X") + (m_Extended ? "x" : " "), "", (m_Flags & AscFlags.BRS) == AscFlags.BRS ? 1 : 0, (m_Flags & AscFlags.ESI) == AscFlags.ESI ? 1 : 0, TrcInfo.GetDLCFromLength(m_Length), m_Length, dataBytes, 0, 0, (uint)m_Flags, 0, 0, 0, 0, 0);
 
                 case MessageType.Error:
-                    canfdLine = string.Concat("ErrorFrame ECC: " + GetErrorCodeCaptureRegister());
-                    return string.Format("{0,11:0.000000} {1,-2} " + canfdLine, m_TimeOffset, m_BusIndex);
+                    return string.Format("{0,11:0.000000} {1,-2} ErrorFrame ECC: " + GetErrorCodeCaptureRegister(), m_TimeOffset, m_BusIndex);
 
                 case MessageType.Warng:
                     return string.Format("{0,11:0.000000} CAN {1,-2} Status:{2}", m_TimeOffset, m_BusIndex, GetStatusText());
@@ -723,9 +721,9 @@ namespace Peak.Trace.VectorAsc
                 if (m_Length > 1)
                 {
                     for (int i = 0; i < m_Length - 1; i++)
-                        res = res + Extensions.ToHexString(m_DataBytes[i]) + " ";
+                        res = res + m_DataBytes[i].ToHexString() + " ";
                 }
-                res += Extensions.ToHexString(m_DataBytes[m_Length - 1]);
+                res += m_DataBytes[m_Length - 1].ToHexString();
             }
             return res;
         }
@@ -740,16 +738,16 @@ namespace Peak.Trace.VectorAsc
                 if (m_Length > 1)
                 {
                     for (int i = 0; i < m_Length - 1; i++)
-                        res = res + Extensions.ToHexString(m_DataBytes[i]) + " ";
+                        res = res + m_DataBytes[i].ToHexString() + " ";
                 }
-                res += Extensions.ToHexString(m_DataBytes[m_Length - 1]);
+                res += m_DataBytes[m_Length - 1].ToHexString();
             }
             return res;
         }
 
         private string GetStatusText()
         {
-            return !(m_OptionalInfo != string.Empty) ? string.Empty : m_OptionalInfo + " (Example Devices)";
+            return m_OptionalInfo == string.Empty ? string.Empty : m_OptionalInfo + " (Example Devices)";
         }
 
         #endregion
@@ -831,7 +829,7 @@ namespace Peak.Trace.VectorAsc
         /// <summary>
         /// CAN message flags combination
         /// </summary>
-        public AscFlags Kind
+        public AscFlags Flags
         {
             get { return m_Flags; }
         }

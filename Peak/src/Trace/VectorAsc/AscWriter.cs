@@ -208,16 +208,16 @@ namespace Peak.Trace.VectorAsc
         /// <returns>A new object that is a copy of this instance</returns>
         public object CreateNew()
         {
-            AscWriter msg = new AscWriter();
+            AscWriter copy = new AscWriter();
 
-            msg.m_Initialized = false;
-            msg.m_Writer = null;
-            msg.m_Override = this.m_Override;
-            msg.m_TargetPath = this.m_TargetPath;
-            msg.m_TargetVersion = this.m_TargetVersion;
-            msg.m_OwnerBus = this.m_OwnerBus;
+            copy.m_Initialized = false;
+            copy.m_Writer = null;
+            copy.m_Override = this.m_Override;
+            copy.m_TargetPath = this.m_TargetPath;
+            copy.m_TargetVersion = this.m_TargetVersion;
+            copy.m_OwnerBus = this.m_OwnerBus;
 
-            return msg;
+            return copy;
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace Peak.Trace.VectorAsc
         /// <param name="info">Information about source trace file.</param>
         public void WriteHeader(ITraceInfo info)
         {
-            TraceFileInfo aux = new TraceFileInfo(info.Path);
+            TraceFileInfo sourceInfo = new TraceFileInfo(info.Path);
 
             if (!info.Valid)
                 return;
@@ -243,10 +243,10 @@ namespace Peak.Trace.VectorAsc
 
             CultureInfo ciEnglish = new CultureInfo("en-US");
 
-            this.CanFdChannel = aux.Format == TraceFormat.TRC && info.Version >= 2.0 || 
-                                aux.Format == TraceFormat.BTRC;
+            this.CanFdChannel = sourceInfo.Format == TraceFormat.TRC && info.Version >= 2.0 || 
+                                sourceInfo.Format == TraceFormat.BTRC;
 
-            this.m_Writer.WriteLine(string.Format(ciEnglish, "date {0:ddd MMM dd " + System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern + " yyyy}", dtBase));
+            this.m_Writer.WriteLine(string.Format(ciEnglish, "date {0:ddd MMM dd " + CultureInfo.CurrentCulture.DateTimeFormat.LongTimePattern + " yyyy}", dtBase));
             this.m_Writer.WriteLine("base hex  timestamps absolute"); // Strandard Options
             this.m_Writer.WriteLine("no internal events logged");
             if (this.CanFdChannel)
