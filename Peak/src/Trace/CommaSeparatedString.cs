@@ -72,11 +72,10 @@ namespace Peak.Trace
         {
             Dictionary<string, TValueType> datadict;
             string[] values;
-            string valstr;
 
             datadict = new Dictionary<string, TValueType>();
 
-            if (typeof(IConvertible).IsAssignableFrom(typeof(TValueType)) == false)
+            if (!typeof(IConvertible).IsAssignableFrom(typeof(TValueType)))
             {
                 return datadict;
             }
@@ -97,8 +96,7 @@ namespace Peak.Trace
                 values = GetValues(val, nameValueSeparator, false);
                 if (values.Length == 2)
                 {
-                    valstr = values[1];
-                    datadict.Add(values[0], (TValueType)Convert.ChangeType(valstr, typeof(TValueType)));
+                    datadict.Add(values[0], (TValueType)Convert.ChangeType(values[1], typeof(TValueType)));
                 }
             }
 
@@ -127,7 +125,7 @@ namespace Peak.Trace
 
         public static string GetString<TValueType>(Dictionary<string, TValueType> values, char csvSeparator = m_DefaultCsvSeparator, char nameValueSeparator = m_DefaultNameValuePairSeparator)
         {
-            string values2 = "";
+            string result = "";
 
             if (values == null || values.Count == 0)
             {
@@ -136,10 +134,10 @@ namespace Peak.Trace
 
             foreach (KeyValuePair<string, TValueType> pair in values)
             {
-                values2 += string.Format("{0}{1}{2}{3}", pair.Key, nameValueSeparator, pair.Value, csvSeparator);
+                result += string.Format("{0}{1}{2}{3}", pair.Key, nameValueSeparator, pair.Value, csvSeparator);
             }
 
-            return values2.TrimEnd(csvSeparator);
+            return result.TrimEnd(csvSeparator);
         }
     }
 }

@@ -156,17 +156,17 @@ namespace Peak.Trace.Information
         public static DateTime ParseStartTime(double startTime, out int milliseconds, out int microseconds)
         {
             DateTime start;
-            double totalMillisec;
+            double totalMicroseconds;
 
             start = DateTime.FromOADate(startTime);
-            totalMillisec = 8.64e+10 * startTime;
-            totalMillisec %= 1000d;
+            totalMicroseconds = 8.64e+10 * startTime;
+            totalMicroseconds %= 1000d;
 
-            var diff = start.Millisecond - totalMillisec / 1000d;
+            var diff = start.Millisecond - totalMicroseconds / 1000d;
             start = start.AddMilliseconds(Math.Round(diff) - start.Millisecond);
 
             milliseconds = start.Millisecond;
-            microseconds = (int)Math.Round(totalMillisec);
+            microseconds = (int)Math.Round(totalMicroseconds);
 
             return start;
         }

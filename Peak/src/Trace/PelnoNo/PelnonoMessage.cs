@@ -157,7 +157,7 @@ namespace Peak.Trace.PelnoNo
 			// Loads message type
 			if ((source.Message.Flags & Peak.Trace.PelnoNoBinary.Base.MessageFlag.Error) == Peak.Trace.PelnoNoBinary.Base.MessageFlag.Error)
 			{
-				m_ErrorCode = (uint)(ushort)source.Message.ErrorFlags;
+				m_ErrorCode = (ushort)source.Message.ErrorFlags;
 				m_Type = MessageType.Error;
 				m_Kind = MessageKind.ER;
 				m_Length = 4;
@@ -168,7 +168,7 @@ namespace Peak.Trace.PelnoNo
 				m_Length = source.Message.Length;
 				m_RTR = (source.Message.Flags & Peak.Trace.PelnoNoBinary.Base.MessageFlag.Remote) == Peak.Trace.PelnoNoBinary.Base.MessageFlag.Remote;
 				m_Type = MessageType.Rx;
-				m_Kind = (MessageKind)(m_RTR?MessageKind.RR:MessageKind.DT);
+				m_Kind = m_RTR?MessageKind.RR:MessageKind.DT;
 			}
 
 			// Loads data bytes if message is not RTR
@@ -333,7 +333,7 @@ namespace Peak.Trace.PelnoNo
 				m_Extended = items[2].Length > 4;
 
 				// Loads length (data length code)
-				m_Length = (uint)Math.Min(8, UInt32.Parse(items[3]));
+				m_Length = Math.Min(8, UInt32.Parse(items[3]));
 
 				// Sets default message type
 				m_Type = MessageType.Rx;
@@ -456,7 +456,7 @@ namespace Peak.Trace.PelnoNo
 				m_Extended = items[3].Length > 4;
 
 				// Loads length (data length code)
-				m_Length = (uint)Math.Min(8, UInt32.Parse(items[4]));
+				m_Length = Math.Min(8, UInt32.Parse(items[4]));
 
 				// Determines the direction based in its type
 				m_Direction = (m_Type == MessageType.Tx?
@@ -559,7 +559,7 @@ namespace Peak.Trace.PelnoNo
 				m_Extended = items[4].Length > 4;
 
 				// Loads length (data length code)
-				m_Length = (uint)Math.Min(8, UInt32.Parse(items[5]));
+				m_Length = Math.Min(8, UInt32.Parse(items[5]));
 
 				// Determines the direction based in its type
 				m_Direction = (m_Type == MessageType.Tx?
@@ -655,7 +655,7 @@ namespace Peak.Trace.PelnoNo
 				m_J1939Destination = (items[5]=="-")? (short)-1 : Int16.Parse(items[5], System.Globalization.NumberStyles.HexNumber);
 
 				// Loads length (data length code)
-				m_Length = (uint)Math.Min(8, UInt32.Parse(items[6]));
+				m_Length = Math.Min(8, UInt32.Parse(items[6]));
 
 				// Determines the direction based in its type
 				m_Direction = (m_Type == MessageType.Tx?
@@ -680,7 +680,7 @@ namespace Peak.Trace.PelnoNo
 				else
 					m_RTR = false;
 				
-				if (m_RTR==true)
+				if (m_RTR)
 					m_Kind = MessageKind.RR;
 
 				// Loads data bytes if message is not RTR

@@ -351,7 +351,7 @@ namespace Peak.Trace.PelnoNo
                     Match rule = Regex.Match(this.m_Header, STR_RULE_TRC_COLUMNS);
                     if (rule.Success)
                     {
-                        foreach (string c in rule.Groups[1].Value.Split(',').Distinct<string>().ToArray<string>())
+                        foreach (string c in rule.Groups[1].Value.Split(',').Distinct().ToArray())
                             result |= (TraceColumn)Enum.Parse(typeof(TraceColumn), c);
                     }
                 }

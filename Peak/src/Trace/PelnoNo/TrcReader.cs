@@ -91,7 +91,7 @@ namespace Peak.Trace.PelnoNo
         /// <param name="value">If value is <value>true</value> tries to initialize. Otherwise calls the uninitialize method.</param>
         private void SetStatus(bool value)
         {
-            if (value == true)
+            if (value)
                 this.Initialize();
             else
                 this.Uninitialize();
